@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// A placeholder with no fields or behaviour.
+/// </summary>
+public class LinesPlayHelp
+{
+    public LinesPlayHelp()
+    {
+    }
+}

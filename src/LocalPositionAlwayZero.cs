@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LocalPositionAlwayZero : MonoBehaviour {
+
+	// Update is called once per frame
+	void Update () {
+	}
+}
