@@ -27,7 +27,7 @@ public class Lv2Tool5 : ActionToolCharacter
     private UnityAction onComplete;
     private bool isAction;
     private UnityAction OnClick;
-    protected override void Start()
+    protected new void Start()
     {
         base.Start();
         SpriteRenderer[] srs = GetComponentsInChildren<SpriteRenderer>();

@@ -53,7 +53,7 @@ public class Lv4Tool1 : ActionToolCharacter
         if(step == 0)
         {
             //出场
-            SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callback: null));
+            SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
             // oPos is stored only when this tween finishes; both screw actions return the tool to
             // it, so they assume it has been set.
             transform.DOLocalMove((Vector2)new Vector2(0, -3.15f), 0.5f).OnComplete(() =>
@@ -71,7 +71,7 @@ public class Lv4Tool1 : ActionToolCharacter
         else if (step == 1 || step ==3)
         {
             //出场
-            SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callback: null));
+            SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
             GetComponent<SpriteDrag>().enabled = false;
             GetComponent<BoxCollider2D>().enabled = false;
             transform.DOMoveX(7, 1.0f);
@@ -85,7 +85,7 @@ public class Lv4Tool1 : ActionToolCharacter
             GetComponent<SpriteDrag>().OnBeginDragAction += _OnBeginDrag_2;
             GetComponent<SpriteDrag>().OnEndDragAction += _OnEndDrag_2;
             //出场
-            SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callback: null));
+            SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
             transform.DOLocalMove((Vector2)new Vector2(0, -3.15f), 0.5f).OnComplete(() =>
             {
                 SendMsg(new ArrowCharacter_ShowMsg(ArrowCharacterTag.ArrowCharacterTag_7));
@@ -145,7 +145,7 @@ public class Lv4Tool1 : ActionToolCharacter
         mask.value = 1024;
         go.layer = 10;
 
-        SendMsg(new PlayAudioMsg("screw", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("screw", AudioPlayTag.Once, false, callBack: null));
         StartCoroutine(RoateAction());
 
         yield return new WaitForSeconds(0.5f);
@@ -224,7 +224,7 @@ public class Lv4Tool1 : ActionToolCharacter
 
         yield return new WaitForSeconds(0.5f);
 
-        SendMsg(new PlayAudioMsg("screw", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("screw", AudioPlayTag.Once, false, callBack: null));
         StartCoroutine(RoateAction());
 
         // Tweens back from the +0.2/-0.2 offset to opos, which reads as screwing in.

@@ -14,10 +14,10 @@ public class Lv4Tool2 : ActionToolCharacter
 
     IEnumerator DoAction()
     {
-        SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
         yield return new WaitForSeconds(0.4f);
 
-        SendMsg(new PlayAudioMsg("2 - Oh the wires are burned", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("2 - Oh the wires are burned", AudioPlayTag.Once, false, callBack: null));
 
         // The board moves toward a point offset from the tool's own local position, not its
         // current one.

@@ -77,10 +77,10 @@ public class SceneControl_Lv3 : LvBase
         }
 
         //出场
-        SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
         yield return characterTrans.DOLocalMoveX(0.7f, 0.8f).WaitForCompletion();
 
-        SendMsg(new PlayAudioMsg("1 - I'm so nervous", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("1 - I'm so nervous", AudioPlayTag.Once, false, callBack: null));
 
         //记录可操作工具
         SendMsg(new MsgBase(3135));
@@ -118,13 +118,13 @@ public class SceneControl_Lv3 : LvBase
         base.OnToolComplete(toolIndex);
         if (toolIndex == 4)
         {
-            SendMsg(new PlayAudioMsg("7 - Wow", AudioPlayTag.Once, false, callback: null));
+            SendMsg(new PlayAudioMsg("7 - Wow", AudioPlayTag.Once, false, callBack: null));
 
         }
     else if (toolIndex == 5)
         { 
 
-            SendMsg(new PlayAudioMsg("8 - That's what I'm talking about", AudioPlayTag.Once, false, callback: null));
+            SendMsg(new PlayAudioMsg("8 - That's what I'm talking about", AudioPlayTag.Once, false, callBack: null));
         }
     }
 
@@ -161,7 +161,7 @@ public class SceneControl_Lv3 : LvBase
         Sprite lNameSp = PreloadingData.GetPreLoadingData_Sprite("Leslie_Name");
         yield return new WaitForSeconds(2f);
        // 9 - Come on Megan, you can do this!
-        SendMsg(new PlayAudioMsg("9 - Come on Megan, you can do this!", AudioPlayTag.Once, false, callback: null));
+        SendMsg(new PlayAudioMsg("9 - Come on Megan, you can do this!", AudioPlayTag.Once, false, callBack: null));
         yield return new WaitForSeconds(2f);
         SendMsg(new MsgBase(3136));
         characterTrans.DOMoveX(7f, 1.2f);
@@ -206,7 +206,7 @@ public class SceneControl_Lv3 : LvBase
         // Short delay so the talk panel exists before the first say message reaches it.
         yield return new WaitForSeconds(0.1f);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(15, callback: audiocb), g2sp, mNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(15, callBack: audiocb), g2sp, mNameSp));
 
         megan.SetInteger("State", pVal++);
         yield return WaitPlayOrSkip(time);
@@ -217,21 +217,21 @@ public class SceneControl_Lv3 : LvBase
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 0);
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 1);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(16, callback: audiocb), lsp, lNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(16, callBack: audiocb), lsp, lNameSp));
         leslie.SetInteger("State", pVal++);
         yield return WaitPlayOrSkip(time);
 
 
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 0);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(17, callback: audiocb), g2sp, mNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(17, callBack: audiocb), g2sp, mNameSp));
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 1);
         megan.SetInteger("State", pVal++);
         yield return WaitPlayOrSkip(time);
 
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 0);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(18, callback: audiocb), lsp, lNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(18, callBack: audiocb), lsp, lNameSp));
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 1);
         leslie.SetInteger("State", pVal++);
         yield return WaitPlayOrSkip(time);
@@ -240,34 +240,34 @@ public class SceneControl_Lv3 : LvBase
 
         // Line 19 is Leslie again with no name sprite and the same State as line 18, since pVal is
         // not incremented here.
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(19, callback: audiocb), lsp,null));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(19, callBack: audiocb), lsp,null));
         leslie.SetInteger("State", pVal);
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 1);
         yield return WaitPlayOrSkip(time);
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 0);
 
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(20, callback: audiocb), g2sp, mNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(20, callBack: audiocb), g2sp, mNameSp));
         megan.SetInteger("State", pVal++);
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 1);
         yield return WaitPlayOrSkip(time);
 
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 0);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(21, callback: audiocb), lsp, lNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(21, callBack: audiocb), lsp, lNameSp));
         leslie.SetInteger("State", pVal++);
             leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 1);
         yield return WaitPlayOrSkip(time);
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 0);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(22, callback: audiocb), g2sp, mNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(22, callBack: audiocb), g2sp, mNameSp));
         megan.SetInteger("State", pVal++);
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 1);
         yield return WaitPlayOrSkip(time);
 
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 0);
 
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(23, callback: audiocb), lsp, lNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(23, callBack: audiocb), lsp, lNameSp));
         leslie.SetInteger("State", pVal++);
         leslie.SetLayerWeight(leslie.GetLayerIndex("BL"), 1);
         yield return WaitPlayOrSkip(time);
@@ -276,7 +276,7 @@ public class SceneControl_Lv3 : LvBase
         // Leslie and Megan receive the same State value here; Megan's increment happens only after
         // both have been set.
         leslie.SetInteger("State", pVal);
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(24, callback: audiocb), g2sp, mNameSp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(24, callBack: audiocb), g2sp, mNameSp));
         megan.SetInteger("State", pVal++);
         megan.SetLayerWeight(megan.GetLayerIndex("BL"), 1);
         yield return WaitPlayOrSkip(time);

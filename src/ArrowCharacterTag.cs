@@ -1,0 +1,19 @@
+/// <summary>
+/// Names which arrow a show / hide message is for.
+/// </summary>
+public enum ArrowCharacterTag
+{
+    None,
+    ArrowCharacterTag_1,
+    ArrowCharacterTag_2,
+    ArrowCharacterTag_3,
+    ArrowCharacterTag_4,
+    ArrowCharacterTag_5,
+    ArrowCharacterTag_6,
+    ArrowCharacterTag_7,
+    ArrowCharacterTag_8,
+    ArrowCharacterTag_9,
+    ArrowCharacterTag_10,
+    ArrowCharacterTag_11,
+    ArrowCharacterTag_12
+}

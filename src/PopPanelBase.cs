@@ -1,0 +1,81 @@
+using System;
+using System.Collections;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// A pop-up. initParams: [0] showCallBack, run when PopShowAction ends; [1] closeCallBack (a
+/// UnityAction, or a delegate taking the panel), run by OnCloseAction; [2..] the panel's own.
+/// The background is the child named panelBGName, else that prefab put under the panel, else the panel.
+/// </summary>
+public class PopPanelBase : PanelBase
+{
+    protected string panelBGName;
+    protected GameObject BackGroundPanel;
+    protected UnityAction showCallBack;
+    protected UnityAction closeCallBack;
+
+    protected override void OnInit(params object[] initParams)
+    {
+        base.OnInit(initParams);
+        if (initParams != null && initParams.Length > 0)
+            showCallBack = initParams[0] as UnityAction;
+        if (initParams != null && initParams.Length > 1)
+        {
+            Delegate cb = initParams[1] as Delegate;
+            if (cb is UnityAction)
+                closeCallBack = (UnityAction)cb;
+            else if (cb != null)
+                closeCallBack = () => cb.DynamicInvoke(this);
+        }
+        InitBackGround();
+    }
+
+    void InitBackGround()
+    {
+        BackGroundPanel = gameObject;
+        if (string.IsNullOrEmpty(panelBGName))
+            return;
+        Transform bg = transform.Find(panelBGName);
+        if (bg != null)
+        {
+            BackGroundPanel = bg.gameObject;
+            return;
+        }
+        GameObject prefab = Resources.Load<GameObject>(panelBGName);
+        if (prefab != null)
+        {
+            BackGroundPanel = Instantiate(prefab, transform);
+            BackGroundPanel.name = panelBGName;
+        }
+    }
+
+    protected override void OnShowed()
+    {
+        StartCoroutine(PopShowAction());
+    }
+
+    protected override void OnClosed()
+    {
+        StartCoroutine(OnCloseAction());
+    }
+
+    protected virtual IEnumerator PopShowAction()
+    {
+        CanvasGroup canvas = GetAndAddComponent<CanvasGroup>();
+        canvas.alpha = 0;
+        yield return canvas.DOFade(1, 0.3f).WaitForCompletion();
+        if (showCallBack != null)
+            showCallBack();
+    }
+
+    protected virtual IEnumerator OnCloseAction()
+    {
+        CanvasGroup canvas = GetAndAddComponent<CanvasGroup>();
+        yield return canvas.DOFade(0, 0.3f).WaitForCompletion();
+        if (closeCallBack != null)
+            closeCallBack();
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,49 @@
+// Stand-in for Unity's WWW (local files only: file:// URLs and plain paths are read at once; there is no network).
+using System;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        byte[] data = new byte[0];
+
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
+            if (url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                error = "Cannot connect to destination host";
+            }
+            else
+            {
+                try { data = File.ReadAllBytes(path); }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
+                {
+                    error = "Cannot read " + path + ": " + e.Message;
+                }
+            }
+        }
+
+        public string url { get; private set; }
+        public bool isDone { get { return true; } }
+        public string error { get; private set; }
+        public float progress { get { return 1f; } }
+        public byte[] bytes { get { return data; } }
+
+        // The bytes as UTF-8 (a byte-order mark is dropped).
+        public string text
+        {
+            get
+            {
+                using (var reader = new StreamReader(new MemoryStream(data), Encoding.UTF8, true)) return reader.ReadToEnd();
+            }
+        }
+
+        public override bool keepWaiting { get { return !isDone; } }
+
+        public void Dispose() { data = new byte[0]; }
+    }
+}
