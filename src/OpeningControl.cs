@@ -128,6 +128,7 @@ public class OpeningControl : LvBase
     }
     private IEnumerator StartAction_3()
     {
+        skipThisAciton = false;
         characterAnimator.Play("3");
 
         int curAudioId = 0;
@@ -181,6 +182,7 @@ public class OpeningControl : LvBase
     }
     private IEnumerator StartAction_5()
     {
+        skipThisAciton = false;
         characterAnimator.Play("5");
         int curAudioId = 0;
         AudioCallBack audiocallback = new AudioCallBack();

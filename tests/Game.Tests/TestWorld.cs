@@ -126,4 +126,77 @@ public static class TestWorld
     {
         return Camera.main.WorldToScreenPoint(world);
     }
+
+    /// <summary>The levels' panel prefabs: preface, talk and think subtitles, reward.</summary>
+    public static void LevelPanels()
+    {
+        Button(Prefab("PrefacePanel").transform, "Preface_CloseBtn");
+        foreach (string name in new[] { "TalkPanel", "ThinkPanel" })
+        {
+            Transform panel = Prefab(name).transform;
+            UI(panel, "Text", typeof(Text));
+            UI(UI(panel, "IconFrame").transform, "Icon", typeof(Image));
+            UI(panel, "NameIcon", typeof(Image));
+        }
+        Button(Prefab("RewardPopPanel").transform, "CloseBtn");
+    }
+
+    /// <summary>A scene's name-based player with the dialogue voices "Line_1".."Line_73" and the given clips.</summary>
+    public static AudioPlayer_EX Voices(float seconds, params AudioClip[] effects)
+    {
+        AudioPlayer_EX player = new GameObject("AudioPlayer").AddComponent<AudioPlayer_EX>();
+        player.effectClips = effects;
+        player.linesClips = new AudioClip[73];
+        for (int i = 0; i < 73; i++)
+            player.linesClips[i] = Clip("Line_" + (i + 1), seconds);
+        return player;
+    }
+}
+
+/// <summary>
+/// Put in a level's scene: records the tool index of every mission point sent to the level (15076)
+/// and of every tick the level gives the left panel when a tool completes.
+/// </summary>
+public class MissionProbe : MonoBase
+{
+    public readonly System.Collections.Generic.List<int> points = new System.Collections.Generic.List<int>();
+    public readonly System.Collections.Generic.List<int> ticks = new System.Collections.Generic.List<int>();
+
+    void Awake()
+    {
+        msgIDs = new ushort[] { 15076, LeftPanel_AddTickToBtnMsg.Msg_ID };
+        RegistSelf(this, msgIDs);
+    }
+
+    public override void ProcessEvent(MsgBase msg)
+    {
+        if (msg is SceneCharacter_AddMissionPointMsg)
+            points.Add(((SceneCharacter_AddMissionPointMsg)msg).toolIndex);
+        else if (msg is LeftPanel_AddTickToBtnMsg)
+            ticks.Add(((LeftPanel_AddTickToBtnMsg)msg).toolIndex);
+    }
+}
+
+/// <summary>
+/// Hands every message of the given IDs to onMsg as it is delivered (read reused messages at once).
+/// Kept across scene loads.
+/// </summary>
+public class MsgListener : MonoBase
+{
+    System.Action<MsgBase> onMsg;
+
+    public static void Listen(System.Action<MsgBase> onMsg, params ushort[] ids)
+    {
+        GameObject go = new GameObject("MsgListener");
+        UnityEngine.Object.DontDestroyOnLoad(go);
+        MsgListener l = go.AddComponent<MsgListener>();
+        l.onMsg = onMsg;
+        l.msgIDs = ids;
+        l.RegistSelf(l, ids);
+    }
+
+    public override void ProcessEvent(MsgBase msg)
+    {
+        onMsg(msg);
+    }
 }
