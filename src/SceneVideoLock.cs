@@ -72,7 +72,7 @@ public class SceneVideoLock : VideoLock
     /// <param name="state"></param>
     protected override void OnSetUnlockMsgCall(int state)
     {
-        if ((1 & state) != 0)
+        if ((4 & state) != 0)
         {
             Debug.Log("!!!!!!!!!!!!!Level UnLock!!!!!!!!!!!!");
             SendMsg(new PlayAudioMsg("shine_2", AudioPlayTag.Once));

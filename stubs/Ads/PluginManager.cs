@@ -10,7 +10,7 @@ public class PluginManager
     public delegate void RewardHandler(string itemName, int amount, bool isSkipped);
 
     // TEST-ONLY switches: no game path sets them; only a test's own code may. EngineLoop.Reset clears them.
-    public static bool TestOnlyNetAvailable, TestOnlyRewardAdReady, TestOnlyAdRemovedByIAP;
+    public static bool TestOnlyNetAvailable, TestOnlyRewardAdReady, TestOnlyAdRemovedByIAP, TestOnlyPaymentAccepted;
 
     static PluginManager instance;
     bool rewardAdShowing;
@@ -20,7 +20,7 @@ public class PluginManager
         EngineLoop.ResetAll += () =>
         {
             instance = null;
-            TestOnlyNetAvailable = TestOnlyRewardAdReady = TestOnlyAdRemovedByIAP = false;
+            TestOnlyNetAvailable = TestOnlyRewardAdReady = TestOnlyAdRemovedByIAP = TestOnlyPaymentAccepted = false;
             InternalSDK.Alerts.Clear();
         };
     }
@@ -47,6 +47,16 @@ public class PluginManager
         RewardAdRequests++;
         rewardAdShowing = netAvailable && TestOnlyRewardAdReady;
         return rewardAdShowing;
+    }
+
+    // Every item the game asked to buy, in order.
+    public List<string> PurchaseRequests { get; } = new List<string>();
+
+    // In-app purchase: answers onResult(paid) at once; unpaid unless a test set TestOnlyPaymentAccepted.
+    public void BuyItem(string itemName, Action<bool> onResult)
+    {
+        PurchaseRequests.Add(itemName);
+        onResult(TestOnlyPaymentAccepted);
     }
 
     // TEST-ONLY: the rewarded ad that is showing was watched; raises OnAdsRewardHandler.
