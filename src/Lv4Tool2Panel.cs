@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Lv4 wire puzzle. initParams[2] is the completion the tool waits for, run by "CompleteBtn", which also closes the panel; "CloseBtn" closes it.
+/// Lv4 wire puzzle. initParams[2] is the completion the tool waits for, run by "CompleteBtn", which also closes the panel.
+/// The opener waits on nothing else, so the panel has no other way to close.
 /// </summary>
 public class Lv4Tool2Panel : PopPanelBase
 {
@@ -17,7 +18,6 @@ public class Lv4Tool2Panel : PopPanelBase
 
     void Start()
     {
-        ListenButton("CloseBtn", Close);
         ListenButton("CompleteBtn", OnCompleteClick);
     }
 

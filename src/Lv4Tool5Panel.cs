@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Lv4 light puzzle. initParams: [1] close callback (lets the light be tapped again), [2] completion, run by "CompleteBtn", which also closes the panel; "CloseBtn" closes it.
+/// Lv4 light puzzle. initParams: [1] close callback (lets the light be tapped again), run when "CloseBtn" closes it;
+/// [2] completion, run by "CompleteBtn", which closes the panel without the close callback: a fixed light is not reopened.
 /// </summary>
 public class Lv4Tool5Panel : PopPanelBase
 {
@@ -23,6 +24,7 @@ public class Lv4Tool5Panel : PopPanelBase
 
     void OnCompleteClick()
     {
+        closeCallBack = null;
         Close();
         if (onComplete != null)
             onComplete();
