@@ -65,9 +65,9 @@ public class SceneControl_Lv6 : LvBase {
 
         // The loop waits until the sceneLock object has been destroyed. Only setting it inactive
         // would leave the loop spinning forever.
-        sceneLock.SetActive(true);
         if(sceneLock != null)
         {
+            sceneLock.SetActive(true);
             while(sceneLock != null)
             {
                 yield return new WaitForSeconds(0.1f);

@@ -33,7 +33,8 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (active == value || destroyed) return;
+            if (destroyed) throw new MissingReferenceException("The GameObject '" + name + "' has been destroyed but you are still trying to access it.");
+            if (active == value) return;
             bool was = activeInHierarchy;
             active = value;
             HierarchyActiveChanged(was);
@@ -200,5 +201,11 @@ namespace UnityEngine
             foreach (Component c in components.ToArray()) c.Finish();
             base.DestroyNow();
         }
+    }
+
+    // Thrown, as in Unity, when a destroyed object is used.
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }
