@@ -89,9 +89,7 @@ public class LotionCharacter : TiggerCharacter
     protected override void OnTipTouchPanel_Draging(MsgBase msg)
     {
         base.OnTipTouchPanel_Draging(msg);
-        // isComplete is set near the end of the last fade, so input stops before the Compelete
-        // state is reached.
-        if (isComplete) return;
+        if (curState == State.Compelete) return;
         StartCoroutine(PlayAudio());
         switch (curState)
         {
@@ -115,8 +113,8 @@ public class LotionCharacter : TiggerCharacter
                     c.a -= f;
                     Lotion3.color = c;
                     // Below 0.05 alpha the scene counts as done; the completion messages are sent
-                    // once because isComplete blocks further drags.
-                    if (c.a < 0.05f)
+                    // once, and the drags go on until lotion3 is gone and the touch panel is off.
+                    if (c.a < 0.05f && !isComplete)
                     {
                         isComplete = true;
                         SendMsg(new MsgBase(3093));

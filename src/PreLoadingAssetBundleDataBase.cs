@@ -25,6 +25,7 @@ public class PreLoadingAssetBundleDataBase : AssetBase
     {
         msgIDs = new ushort[] { recvAssetMsg };
         RegistSelf(this, msgIDs);
+        StartCoroutine(SendLoadAssetBundleAssetMsg(IsSingle, SceneName, BundleName, DataName));
     }
 
     /// <summary>

@@ -15,6 +15,7 @@ public class ReadPreloadingDataToSprite : MonoBehaviour
 
 	void Start ()
 	{
+        if (GetComponent<SpriteRenderer>() != null) SpriteAction(); else ImageAction();
 	}
 
     //SpriteRenderer 的图片替换

@@ -56,8 +56,8 @@ public class ScreenShot : CharacterBase
 
         tex2d = CaptureCamera(camera, rect);
 
-        // The frame's screen position comes from Camera.main, not from the capture camera.
-        Vector2 temp = Camera.main.WorldToScreenPoint(shotFrame.transform.position);
+        // The frame's screen position in the capture camera's own view, whose pixels are cropped.
+        Vector2 temp = camera.WorldToScreenPoint(shotFrame.transform.position);
 
         float aspect = shotFrame.rectTransform.rect.size.x / shotFrame.rectTransform.rect.size.y;
 

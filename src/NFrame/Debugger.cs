@@ -7,6 +7,7 @@ namespace NFrame
     {
         public static UDPSocket udpSocket;
         public static bool EnableLog = true;
+        public static string BroadcastIP = "255.255.255.255";
 
         public static UDPSocket UDPSocket {
             get {
@@ -32,7 +33,7 @@ namespace NFrame
                     // Encoding.Default depends on the platform, so the receiver must decode with
                     // the same encoding.
                     byte[] data = System.Text.Encoding.Default.GetBytes (message.ToString ());
-                    UDPSocket.SendData ("255.255.255.255", data, 18001);
+                    UDPSocket.SendData (BroadcastIP, data, 18001);
                 }
             }
         }
