@@ -161,9 +161,7 @@ public class SceneControl_Lv2 : LvBase
 
         SendMsg(new TalkPanel_SayMsg(lines.GetLines(8), l1Sp, lNameSp));
         lAni.SetInteger("State", pVal++);
-        // Leslie's animator is waited on with a layer index taken from Megan's; this holds only
-        // while both have "BL" at the same index.
-        yield return WaitPlayOrSkip(lAni, mAni.GetLayerIndex("BL"));
+        yield return WaitPlayOrSkip(lAni, lAni.GetLayerIndex("BL"));
 
         SendMsg(new TalkPanel_SayMsg(lines.GetLines(9), g1Sp, mNameSp));
         mAni.SetInteger("State", pVal++);
