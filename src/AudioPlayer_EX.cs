@@ -155,6 +155,8 @@ public class AudioPlayer_EX : AudioBase
             {
                 audioInfoDict.AddClip(item);
             }
+
+        isMute = GlobalData.GetInt("AudioOpen") == 0;
     }
 
     void AudioInit()

@@ -71,10 +71,10 @@ public class EyeFollowTool : CharacterBase
     {
         if (isFollowing)
         {
-            // The direction comes from where the drag started, not from where the eye is now, so
-            // the eye keeps moving in that direction at moveSpeed and never stops at the tool.
+            // The direction comes from where the drag started, not from where the eye is now; the
+            // eye moves that way at moveSpeed and stops moveRadius from where it started.
             Vector3 dir = toolPos - oPos;
-            transform.position += dir.normalized * moveSpeed * Time.deltaTime;
+            transform.position = Vector3.MoveTowards(transform.position, oPos + dir.normalized * moveRadius, moveSpeed * Time.deltaTime);
         }
     }
 

@@ -122,7 +122,7 @@ public class SceneControl_Lv5 : LvBase
         SendMsg(new TalkPanel_SayMsg(lines.GetLines(70, cb), ksp, null));
         yield return WaitPlayOrSkip(timer);
 
-        SendMsg(new PlayAudioMsg("high_heels", AudioPlayTag.None, true, 1, null));
+        SendMsg(new PlayAudioMsg("high_heels", AudioPlayTag.Once, true, 1, null));
         victoria.transform.DOLocalMoveX(1.8f, 2);
         victoria.SetBool("Walk", true);
         yield return new WaitForSeconds(1.5f);
@@ -146,7 +146,7 @@ public class SceneControl_Lv5 : LvBase
         victoria.SetInteger("State", 4);
         yield return WaitPlayOrSkip(victoria, victoria.GetLayerIndex("BL"));
 
-        SendMsg(new PlayAudioMsg("high_heels", AudioPlayTag.None, true, 1, null));
+        SendMsg(new PlayAudioMsg("high_heels", AudioPlayTag.Once, true, 1, null));
         // Victoria walks off over 6 s, but only 2 s are waited; the OnComplete stops the walk and
         // the heels sound on its own while the scene goes on.
         victoria.transform.DOLocalMoveX(16.8f, 6).OnComplete(delegate {
