@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Base of the components that ask AssetManager for assets. recvAssetMsg is this instance's own
 /// reply ID in the asset family (6100-8999, below them the request kinds), so an answer reaches

@@ -33,7 +33,7 @@ public class AssetManager : ManagerBase
 
     private void LoadAsset(HunkAssetRes msg)
     {
-        callBackManager.AddBundle(msg.bundleName, new NativeResCallBackNode(msg.isSingle, msg.sceneName, msg.bundleName, msg.resName, msg.backMsgID, SendBackAsset));
+        callBackManager.AddBundle(msg.bundleName, new NativeResCallBackNode(msg.bundleName, msg.resName, msg.backMsgID, SendBackAsset));
         callBackManager.CallBackRes(msg.bundleName);
         callBackManager.Dispose(msg.bundleName);
     }

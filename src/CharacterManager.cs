@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Delivers the Character family (15000-17999); everything else goes to MsgCenter.
 /// </summary>

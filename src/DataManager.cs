@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Delivers the Data family (21000-23999); everything else goes to MsgCenter.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// An asset request to the asset family: msgID is the kind (6001 load, 6002 release object, 6005
 /// release bundle, 6007 release a scene's assets); the reply goes to backMsgID.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The reply to a HunkAssetRes, sent to its backMsgID; value[0] is the loaded asset.
 /// </summary>

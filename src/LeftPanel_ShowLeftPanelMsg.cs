@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Shows the left tool panel again.
 /// </summary>

@@ -10,10 +10,6 @@ public class Lv2Tool4Block : MonoBehaviour
     /// Sorting order the placed piece takes.
     /// </summary>
     public int Order;
-    /// <summary>
-    /// Where the piece lands; the block itself when unset.
-    /// </summary>
-    public Transform pushPos;
 
     public void RecvTableware(GameObject go)
     {
@@ -26,6 +22,6 @@ public class Lv2Tool4Block : MonoBehaviour
 
     public Vector3 GetPushPos()
     {
-        return pushPos != null ? pushPos.position : transform.position;
+        return transform.position;
     }
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Lv4 tool 4: the last step of the camera repair. The ToolActionMsg(4) sent once the screws are
 /// back in completes the repair as mission 4, which lets the level go on.

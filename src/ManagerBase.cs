@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Keeps one EventNode chain per message ID and delivers a message to its chain at once. The table is
@@ -47,27 +46,20 @@ public class ManagerBase : MonoBase
     {
         for (int i = 0; i < msgs.Length; i++)
         {
-            EventNode node;
-            if (!EventTree.TryGetValue(msgs[i], out node))
-                continue;
-            // Unlink mono and any receiver already destroyed.
-            EventNode head = null, prev = null;
-            for (; node != null; node = node.nextNode)
+            EventNode node, prev = null;
+            EventTree.TryGetValue(msgs[i], out node);
+            for (; node != null; prev = node, node = node.nextNode)
             {
-                if (ReferenceEquals(node.data, mono) || node.data == null)
-                {
-                    if (prev != null)
-                        prev.nextNode = node.nextNode;
+                if (!ReferenceEquals(node.data, mono))
                     continue;
-                }
-                if (head == null)
-                    head = node;
-                prev = node;
+                if (prev != null)
+                    prev.nextNode = node.nextNode;
+                else if (node.nextNode != null)
+                    EventTree[msgs[i]] = node.nextNode;
+                else
+                    EventTree.Remove(msgs[i]);
+                break;
             }
-            if (head == null)
-                EventTree.Remove(msgs[i]);
-            else
-                EventTree[msgs[i]] = head;
         }
     }
 

@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
@@ -15,7 +14,6 @@ public class MiniStorePanel : PopPanelBase
         base.OnInit(initParams);
         onFree = showCallBack;
         showCallBack = null;
-        closeCallBack = null;
     }
 
     void Start()

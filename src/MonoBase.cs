@@ -48,7 +48,7 @@ public class MonoBase : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     /// <summary>
     /// The manager that delivers msgID's family; null for GameManager IDs or a manager not yet awake.
     /// </summary>
-    public static ManagerBase GetManager(ushort msgID)
+    static ManagerBase GetManager(ushort msgID)
     {
         switch (MsgBase.GetManager(msgID))
         {
@@ -89,8 +89,7 @@ public class MonoBase : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     protected IEnumerator LateCallAction(UnityAction action, float delay)
     {
         yield return new WaitForSeconds(delay);
-        if (action != null)
-            action();
+        action();
     }
 
     public virtual void OnPointerDown(PointerEventData eventData)

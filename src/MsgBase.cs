@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A message. The ID's family (msgID / MSGSpan) names the manager that delivers it.
 /// </summary>
@@ -9,7 +7,6 @@ public class MsgBase
 
     public MsgBase()
     {
-        msgID = 0;
     }
 
     public MsgBase(ushort msgID)

@@ -1,3 +1,5 @@
+using UnityEngine.Events;
+
 /// <summary>
 /// One request waiting for a bundle: what to answer and where (backMsgID), and the callback
 /// NativeResCallBackManager runs when the bundle is ready. Nodes of one bundle are chained by
@@ -5,18 +7,14 @@
 /// </summary>
 public class NativeResCallBackNode
 {
-    public bool isSingle;
-    public string sceneName;
     public string bundleName;
     public string resName;
     public ushort backMsgID;
-    public NativeResCallBack callBack;
+    public UnityAction<NativeResCallBackNode> callBack;
     public NativeResCallBackNode nextNode;
 
-    public NativeResCallBackNode(bool isSingle, string sceneName, string bundleName, string resName, ushort backMsgID, NativeResCallBack callBack)
+    public NativeResCallBackNode(string bundleName, string resName, ushort backMsgID, UnityAction<NativeResCallBackNode> callBack)
     {
-        this.isSingle = isSingle;
-        this.sceneName = sceneName;
         this.bundleName = bundleName;
         this.resName = resName;
         this.backMsgID = backMsgID;

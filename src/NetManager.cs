@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Delivers the Net family (9000-11999); everything else goes to MsgCenter.
 /// </summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Sockets;
-using UnityEngine;
 
 /// <summary>
 /// One TCP connection to ip:port, opened in the background. Messages wait in the pool and are
@@ -29,18 +27,10 @@ public class NetworkToServer
         {
             return;
         }
-        try
+        while (sendPool.Count > 0)
         {
-            while (sendPool.Count > 0)
-            {
-                byte[] data = sendPool.Peek().buffer;
-                client.GetStream().Write(data, 0, data.Length);
-                sendPool.Dequeue();
-            }
-        }
-        catch (IOException e)
-        {
-            Debug.Log("TCP send failed: " + e.Message);
+            byte[] data = sendPool.Dequeue().buffer;
+            client.GetStream().Write(data, 0, data.Length);
         }
     }
 }

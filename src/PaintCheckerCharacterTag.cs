@@ -6,8 +6,5 @@ public enum PaintCheckerCharacterTag
     None,
     PaintCheckerCharacterTag_1,
     PaintCheckerCharacterTag_2,
-    PaintCheckerCharacterTag_3,
-    PaintCheckerCharacterTag_4,
-    PaintCheckerCharacterTag_5,
-    PaintCheckerCharacterTag_6
+    PaintCheckerCharacterTag_3
 }

@@ -8,8 +8,6 @@ using UnityEngine.Events;
 /// </summary>
 public class PanelBase : UIBase
 {
-    private bool isClosing;
-
     public static T OpenPanel<T>(string panelName, PanelLayer layer, float delay = 0, params object[] initParams) where T : PanelBase
     {
         GameObject go = Instantiate(Resources.Load<GameObject>(panelName), UIManager.Instance.GetLayer(layer));
@@ -54,14 +52,8 @@ public class PanelBase : UIBase
         Destroy(gameObject);
     }
 
-    /// <summary>
-    /// Closes once; later calls do nothing.
-    /// </summary>
     public void Close()
     {
-        if (isClosing)
-            return;
-        isClosing = true;
         OnClosed();
     }
 

@@ -3,7 +3,6 @@
 /// </summary>
 public enum PanelLayer
 {
-    Back,
     Normal,
     Front,
     Tips

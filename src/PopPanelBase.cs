@@ -7,7 +7,7 @@ using UnityEngine.Events;
 /// <summary>
 /// A pop-up. initParams: [0] showCallBack, run when PopShowAction ends; [1] closeCallBack (a
 /// UnityAction, or a delegate taking the panel), run by OnCloseAction; [2..] the panel's own.
-/// The background is the child named panelBGName, else that prefab put under the panel, else the panel.
+/// BackGroundPanel is the panel itself; no job reads panelBGName, the name subclasses give theirs.
 /// </summary>
 public class PopPanelBase : PanelBase
 {
@@ -19,9 +19,9 @@ public class PopPanelBase : PanelBase
     protected override void OnInit(params object[] initParams)
     {
         base.OnInit(initParams);
-        if (initParams != null && initParams.Length > 0)
+        if (initParams.Length > 0)
             showCallBack = initParams[0] as UnityAction;
-        if (initParams != null && initParams.Length > 1)
+        if (initParams.Length > 1)
         {
             Delegate cb = initParams[1] as Delegate;
             if (cb is UnityAction)
@@ -29,26 +29,7 @@ public class PopPanelBase : PanelBase
             else if (cb != null)
                 closeCallBack = () => cb.DynamicInvoke(this);
         }
-        InitBackGround();
-    }
-
-    void InitBackGround()
-    {
         BackGroundPanel = gameObject;
-        if (string.IsNullOrEmpty(panelBGName))
-            return;
-        Transform bg = transform.Find(panelBGName);
-        if (bg != null)
-        {
-            BackGroundPanel = bg.gameObject;
-            return;
-        }
-        GameObject prefab = Resources.Load<GameObject>(panelBGName);
-        if (prefab != null)
-        {
-            BackGroundPanel = Instantiate(prefab, transform);
-            BackGroundPanel.name = panelBGName;
-        }
     }
 
     protected override void OnShowed()

@@ -8,10 +8,6 @@ public static class RandomHelp
 {
     public static void CallRandomAction(params UnityAction[] actions)
     {
-        if (actions == null || actions.Length == 0)
-            return;
-        UnityAction action = actions[Random.Range(0, actions.Length)];
-        if (action != null)
-            action();
+        actions[Random.Range(0, actions.Length)]();
     }
 }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The rate-us pop-up ("RateUsPanel_Why"). initParams[0], if any, runs once it is shown; "CloseBtn"
 /// closes it.

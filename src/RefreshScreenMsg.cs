@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Asks the screen to refresh; sent when a Lv3 tool is pressed or dragged.
 /// </summary>

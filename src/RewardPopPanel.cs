@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The end-of-level reward. "CloseBtn" closes it, which runs the close callback the level waits for.
 /// </summary>

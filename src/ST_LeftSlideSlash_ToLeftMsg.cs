@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Slides the left panel out to the left.
 /// </summary>

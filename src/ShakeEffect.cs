@@ -7,8 +7,6 @@ using UnityEngine;
 public class ShakeEffect : MonoBehaviour
 {
     public bool isActing;
-    public float angle = 8f;
-    public float speed = 40f;
 
     private bool isShaking;
     private Vector3 srcAngles;
@@ -25,7 +23,7 @@ public class ShakeEffect : MonoBehaviour
                 timer = 0;
             }
             timer += Time.deltaTime;
-            transform.localEulerAngles = srcAngles + new Vector3(0, 0, Mathf.Sin(timer * speed) * angle);
+            transform.localEulerAngles = srcAngles + new Vector3(0, 0, Mathf.Sin(timer * 40f) * 8f);
         }
         else if (isShaking)
         {

@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class SpriteTouch : MonoBehaviour, IPointerClickHandler
 {
-    public UnityEvent onClick = new UnityEvent();
+    public UnityEvent onClick;
 
     public void OnPointerClick(PointerEventData eventData)
     {

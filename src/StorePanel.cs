@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The shop. One button a StorePanelState item, named "Buy" + the item (e.g. "BuyLevel"), asks the
 /// store SDK to sell it; only a paid answer saves it with LockManager.SaveLockState. "CloseBtn" closes it.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Turns the tips touch panel off.
 /// </summary>

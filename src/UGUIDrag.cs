@@ -13,7 +13,6 @@ using UnityEngine.EventSystems;
 public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public LayerMask dropRayCastMask = Physics2D.DefaultRaycastLayers;
-    public float backTime = 0.3f;
 
     protected bool isDrag;
     private bool isHover;
@@ -67,7 +66,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             gameObject.SendMessage("OnHoverOut", SendMessageOptions.DontRequireReceiver);
         }
         isHover = false;
-        backTween = transform.DOLocalMove(startPos, backTime).OnComplete(() =>
+        backTween = transform.DOLocalMove(startPos, 0.3f).OnComplete(() =>
         {
             backTween = null;
         });
@@ -126,11 +125,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
     private Vector3 PointerToWorld(Vector2 screenPos)
     {
-        Vector3 pos = screenPos;
-        if (Camera.main != null)
-        {
-            pos = Camera.main.ScreenToWorldPoint(pos);
-        }
+        Vector3 pos = Camera.main.ScreenToWorldPoint(screenPos);
         pos.z = transform.position.z;
         return pos;
     }

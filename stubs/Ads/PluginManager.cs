@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AdType { AD_TYPE_INTERSTITIAL, AD_TYPE_VIDEO }
+public enum AdType { AD_TYPE_VIDEO }
 
 public class PluginManager
 {
@@ -39,7 +39,8 @@ public class PluginManager
     public int RewardAdRequests { get; private set; }
 
     public event RewardHandler OnAdsRewardHandler;
-    public event Action<AdType> OnAdsRemoveHandler;
+    // No ad is ever closed here (a watched one ends through TestOnlyFinishRewardAd), so this is never raised.
+    public event Action<AdType> OnAdsRemoveHandler { add { } remove { } }
 
     // True only when an ad is shown, which needs the network and a test's TestOnlyRewardAdReady.
     public bool ShowRewardAdOrShowCrossIfRewardNotReady()
@@ -67,13 +68,6 @@ public class PluginManager
         rewardAdShowing = false;
         OnAdsRewardHandler?.Invoke(itemName, amount, isSkipped);
         return true;
-    }
-
-    // TEST-ONLY: an ad of this type was closed; raises OnAdsRemoveHandler.
-    public void TestOnlyCloseAd(AdType adType)
-    {
-        if (adType == AdType.AD_TYPE_VIDEO) rewardAdShowing = false;
-        OnAdsRemoveHandler?.Invoke(adType);
     }
 }
 

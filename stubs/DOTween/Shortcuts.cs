@@ -10,7 +10,6 @@ namespace DG.Tweening
     {
         static float L(float a, float b, float k) { return a + (b - a) * k; }
         static Vector3 L(Vector3 a, Vector3 b, float k) { return new Vector3(L(a.x, b.x, k), L(a.y, b.y, k), L(a.z, b.z, k)); }
-        static Vector2 L(Vector2 a, Vector2 b, float k) { return new Vector2(L(a.x, b.x, k), L(a.y, b.y, k)); }
         static Color L(Color a, Color b, float k) { return new Color(L(a.r, b.r, k), L(a.g, b.g, k), L(a.b, b.b, k), L(a.a, b.a, k)); }
         static float S(float v, bool snap) { return snap ? (float)Math.Round(v) : v; }
         static Vector3 S(Vector3 v, bool snap) { return new Vector3(S(v.x, snap), S(v.y, snap), S(v.z, snap)); }

@@ -15,7 +15,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
 
     public enum RotateMode { Fast, FastBeyond360 }
 

@@ -19,8 +19,6 @@ namespace DragonBones
 
         internal Animation(UnityArmatureComponent owner) { this.owner = owner; }
 
-        public string lastAnimationName { get { return owner.lastAnimationName; } }
-
         // playTimes -1 loops for ever, 0 uses the clip's own count, n plays n times.
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {

@@ -6,28 +6,13 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        readonly string name;
-        readonly string layerName;
-
-        internal AnimatorStateInfo(string name, string layerName, float time, float length, float speed)
+        internal AnimatorStateInfo(float time, float length)
         {
-            this.name = name;
-            this.layerName = layerName;
-            this.length = length;
-            this.speed = speed;
             normalizedTime = length > 0f ? time / length : 0f;
         }
 
         // Time in the state over its length; goes past 1 as the state keeps playing.
         public float normalizedTime { get; }
-        public float length { get; }
-        public float speed { get; }
-
-        // True for the state's name or "Layer.name".
-        public bool IsName(string name)
-        {
-            return name == this.name || name == layerName + "." + this.name;
-        }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -35,7 +20,6 @@ namespace UnityEngine
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
@@ -64,9 +48,6 @@ namespace UnityEngine
         [NonSerialized] readonly List<Layer> layers = new List<Layer>();
         [NonSerialized] readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
-        public float speed { get; set; } = 1f;
 
         static Animator()
         {
@@ -90,11 +71,6 @@ namespace UnityEngine
             behaviourLayers.Add(layerIndex < 0 ? 0 : layerIndex);
         }
 
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            return (T)behaviours.Find(b => b is T);
-        }
-
         // The runtime layer at index (-1: the base layer), adding layers up to it as needed.
         Layer LayerAt(int index)
         {
@@ -104,8 +80,6 @@ namespace UnityEngine
             while (layers.Count < layerNames.Count) layers.Add(new Layer());
             return layers[index];
         }
-
-        public int layerCount { get { return layerNames.Count; } }
 
         // The index of the named layer; a name not seen before becomes the next layer.
         public int GetLayerIndex(string layerName)
@@ -117,9 +91,7 @@ namespace UnityEngine
             return layerNames.Count - 1;
         }
 
-        public string GetLayerName(int layerIndex) { LayerAt(layerIndex); return layerNames[layerIndex < 0 ? 0 : layerIndex]; }
         public void SetLayerWeight(int layerIndex, float weight) { LayerAt(layerIndex); weights[layerIndex < 0 ? 0 : layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { LayerAt(layerIndex); return weights[layerIndex < 0 ? 0 : layerIndex]; }
 
         // Plays the state on the layer (-1: the base layer); asking again for the playing state
         // without a time keeps it playing, as in Unity.
@@ -155,25 +127,6 @@ namespace UnityEngine
             if (old != value) EnterAll(name + value);
         }
 
-        public bool GetBool(string name)
-        {
-            bool v;
-            bools.TryGetValue(name, out v);
-            return v;
-        }
-
-        public void SetFloat(string name, float value) { floats[name] = value; }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            floats.TryGetValue(name, out v);
-            return v;
-        }
-
-        // A trigger enters the state named after it.
-        public void SetTrigger(string name) { EnterAll(name); }
-
         void EnterAll(string stateName)
         {
             LayerAt(layerNames.Count - 1);
@@ -193,7 +146,7 @@ namespace UnityEngine
         AnimatorStateInfo Info(int index)
         {
             Layer l = LayerAt(index);
-            return new AnimatorStateInfo(l.state, layerNames[index], l.time, Length(l.state), speed);
+            return new AnimatorStateInfo(l.time, Length(l.state));
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -229,7 +182,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    l.time += deltaTime * speed;
+                    l.time += deltaTime;
                     foreach (StateMachineBehaviour b in BehavioursOf(i)) b.OnStateUpdate(this, Info(i), i);
                 }
             }

@@ -6,13 +6,12 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -25,16 +24,11 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get { return playing; } }
 
         // Playback position in seconds.
-        public float time
-        {
-            get { return _time; }
-            set { _time = value < 0f ? 0f : value; }
-        }
+        public float time { get { return _time; } }
 
         static AudioSource()
         {
@@ -57,11 +51,11 @@ namespace UnityEngine
             Stop();
         }
 
-        // Starts the clip from the beginning (or from time when set while stopped).
+        // Starts the clip from the beginning.
         public void Play()
         {
             if (clip == null) return;
-            if (playing || _time >= clip.length) _time = 0f;
+            _time = 0f;
             playing = true;
         }
 
@@ -74,7 +68,7 @@ namespace UnityEngine
         void Advance(float deltaTime)
         {
             if (!playing || clip == null) return;
-            _time += deltaTime * pitch;
+            _time += deltaTime;
             if (_time < clip.length) return;
             if (loop && clip.length > 0f) _time %= clip.length;
             else Stop();

@@ -27,8 +27,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
-        public float progress => 1f;
     }
 
     // Runs on its MonoBehaviour: the body runs at once up to its first yield; null, 0 or any other value waits a frame;
@@ -54,8 +52,6 @@ namespace UnityEngine
             co.Advance();
             return co;
         }
-
-        internal void Stop() { done = true; }
 
         internal static void StopAll(MonoBehaviour owner)
         {

@@ -44,7 +44,6 @@ namespace UnityEngine
                     if (entry.at <= now + 1e-6) { destroyQueue.Remove(entry); entry.obj.DestroyNow(); any = true; }
             }
             SceneManager.LoadPending();
-            Input.EndFrame();
         }
 
         static void Tick(string message)
@@ -86,7 +85,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Resources.assets.Clear();
             SceneManager.ResetState();
-            Input.keys.Clear();
             LayerMask.ResetNames();
             Random.InitState(0);
             Application.openedURLs.Clear();

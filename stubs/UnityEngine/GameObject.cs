@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool active = true;
         Transform tr;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -29,7 +28,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (tr.parentT == null ? !isAsset : tr.parentT.gameObject.activeInHierarchy);
-        public GameObject gameObject => this;
 
         public void SetActive(bool value)
         {
@@ -134,18 +132,7 @@ namespace UnityEngine
             foreach (Transform child in g.tr.children) Collect(child.gameObject, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parentT)
-            {
-                T found = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default;
-                if (found != null) return found;
-            }
-            return default;
-        }
-
         public void SendMessage(string methodName) => Send(methodName, null, false, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => Send(methodName, value, true, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Send(methodName, value, true, options);
         public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName, null, false, options);
 

@@ -10,7 +10,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly int id = ++nextId;
 
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
 
         public Collider2D()
         {
@@ -42,12 +41,12 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
-        // Centre = position + offset * lossyScale; extent = size * |lossyScale|.
+        // Centre = position; extent = size * |lossyScale|.
         internal override void WorldRect(out Vector2 min, out Vector2 max)
         {
             Vector3 p = transform.position;
             Vector3 s = transform.lossyScale;
-            float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
+            float cx = p.x, cy = p.y;
             float hw = System.Math.Abs(size.x * s.x) / 2f, hh = System.Math.Abs(size.y * s.y) / 2f;
             min = new Vector2(cx - hw, cy - hh);
             max = new Vector2(cx + hw, cy + hh);
@@ -58,7 +57,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // Contacts alive after the last frame, keyed by the two collider ids (smaller first).
         static readonly Dictionary<(int, int), (Collider2D a, Collider2D b)> contacts = new Dictionary<(int, int), (Collider2D, Collider2D)>();
@@ -83,12 +81,6 @@ namespace UnityEngine
             List<Collider2D> hits = Enabled().FindAll(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapPoint(point));
             hits.Sort((a, b) => a.transform.position.z != b.transform.position.z ? a.transform.position.z.CompareTo(b.transform.position.z) : a.id.CompareTo(b.id));
             return hits.ToArray();
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            Collider2D[] hits = OverlapPointAll(point, layerMask);
-            return hits.Length > 0 ? hits[0] : null;
         }
 
         // One frame: enter for new overlapping pairs, stay for kept ones, exit for pairs that ended

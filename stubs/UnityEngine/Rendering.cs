@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -14,15 +14,12 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
 
         // Copies a block of the active render target (or the screen) here; headless, the pixels stay blank.
@@ -49,16 +46,11 @@ namespace UnityEngine
             EngineLoop.ResetAll += () => active = null;
         }
 
-        public int depth { get; set; }
-
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
-
-        public void Release() { }
     }
 
     public sealed class Sprite : Object
@@ -98,7 +90,6 @@ namespace UnityEngine
             foreach (var kv in source.textures) textures[kv.Key] = kv.Value;
         }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public void SetColor(string name, Color value) { colors[name] = value; }
@@ -107,7 +98,6 @@ namespace UnityEngine
         public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
-        public bool HasProperty(string name) { return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name); }
     }
 
     public class Renderer : Component
@@ -118,12 +108,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set { shared = value; ownsMaterial = false; }
-        }
 
         // This renderer's own copy of its material, made on first use, as in Unity.
         public Material material
@@ -137,7 +121,6 @@ namespace UnityEngine
                 }
                 return shared;
             }
-            set { shared = value; ownsMaterial = true; }
         }
     }
 
@@ -145,8 +128,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class ParticleSystem : Component
@@ -173,8 +154,6 @@ namespace UnityEngine
 
     public sealed class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
         // Editor-only drawing: nothing in the stand-in.
         public static void DrawSphere(Vector3 center, float radius) { }
     }

@@ -19,7 +19,6 @@ namespace UnityEngine
         // Stand-in only: every URL passed to OpenURL, in order.
         public static readonly List<string> openedURLs = new List<string>();
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
         public static void OpenURL(string url)
@@ -37,11 +36,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        // Stand-in only: the key reads as pressed down during the next frame.
-        public static void PressKey(KeyCode key) => keys.Add(key);
-        internal static void EndFrame() => keys.Clear();
+        // Headless: there is no keyboard, so no key ever goes down.
+        public static bool GetKeyDown(KeyCode key) => false;
     }
 
     public static class Random
@@ -49,8 +45,6 @@ namespace UnityEngine
         static System.Random rng = new System.Random(0);
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive);
-        public static float value => (float)rng.NextDouble();
     }
 
     public static class PlayerPrefs
@@ -58,13 +52,10 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
         public static void Save() { }
     }
@@ -89,7 +80,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) => assets.TryGetValue(path, out Object o) && o ? o : null;
-        public static Object Load(string path, Type systemTypeInstance) => Pick(Load(path), systemTypeInstance);
         public static T Load<T>(string path) where T : Object => (T)Pick(Load(path), typeof(T));
 
         static Object Pick(Object o, Type type)

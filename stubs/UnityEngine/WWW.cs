@@ -5,33 +5,20 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         byte[] data = new byte[0];
 
         public WWW(string url)
         {
-            this.url = url;
             string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url;
-            if (url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-            {
-                error = "Cannot connect to destination host";
-            }
-            else
-            {
-                try { data = File.ReadAllBytes(path); }
-                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException)
-                {
-                    error = "Cannot read " + path + ": " + e.Message;
-                }
-            }
+            // Another scheme cannot connect and an unreadable file fails; either way the bytes stay empty.
+            if (url.Contains("://") && !url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return;
+            try { data = File.ReadAllBytes(path); }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException) { }
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return true; } }
-        public string error { get; private set; }
-        public float progress { get { return 1f; } }
-        public byte[] bytes { get { return data; } }
 
         // The bytes as UTF-8 (a byte-order mark is dropped).
         public string text
