@@ -88,11 +88,9 @@ public class AssetTests
     {
         TestWorld.Boot();
         new GameObject("ClearScene").AddComponent<ClearScene>();
-        Sprite before = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        Sprite after = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        Resources.Add("Flower_1", before);
+        Sprite before = TestWorld.Art("Flower_1");
         Assert.Same(before, PreloadingData.GetPreLoadingData_Sprite("Flower_1"));
-        Resources.Add("Flower_1", after);
+        Sprite after = TestWorld.Art("Flower_1");
         bool done = false;
 
         ClearScene.ClearSceneAction(() => done = true);
@@ -108,11 +106,8 @@ public class AssetTests
     public void PreloadedSpritesReplaceARenderersSpriteByItsNameOrAnImagesByTheKey()
     {
         TestWorld.Boot();
-        Sprite art = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        Sprite icon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        Resources.Add("Hair_3", art);
-        Resources.Add("Icon_2", icon);
-        Sprite placeholder = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        Sprite art = TestWorld.Art("Hair_3"), icon = TestWorld.Art("Icon_2");
+        Sprite placeholder = TestWorld.Art();
         placeholder.name = "Hair_3";
 
         SpriteRenderer hair = new GameObject("Hair").AddComponent<SpriteRenderer>();

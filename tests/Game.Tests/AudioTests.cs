@@ -13,20 +13,6 @@ public class AudioTests
         MsgCenter.Instance.SendToMsg(msg);
     }
 
-    static AudioClip[] Clips(string prefix, int count, float seconds)
-    {
-        return Enumerable.Range(1, count).Select(i => TestWorld.Clip(prefix + i, seconds)).ToArray();
-    }
-
-    /// <summary>The number player of a scene, holding effect clips 001.. of the given length.</summary>
-    static AudioPlayer NumberPlayer(int effects, float seconds, params AudioClip[] bgm)
-    {
-        AudioPlayer player = new GameObject("Audio").AddComponent<AudioPlayer>();
-        player.EffectClips = Clips("fx", effects, seconds);
-        player.BGMClips = bgm;
-        return player;
-    }
-
     static AudioPlayer_EX NamePlayer(AudioClip[] effects, AudioClip[] bgm = null, AudioClip[] lines = null)
     {
         AudioPlayer_EX player = new GameObject("AudioEX").AddComponent<AudioPlayer_EX>();
@@ -62,7 +48,7 @@ public class AudioTests
     {
         TestWorld.Boot();
         GlobalData.SetInt("AudioOpen", 1);
-        AudioPlayer player = NumberPlayer(3, 2f, TestWorld.Clip("bgm1", 10f), TestWorld.Clip("bgm2", 10f));
+        AudioPlayer player = TestWorld.NumberPlayer(3, 2f, TestWorld.Clip("bgm1", 10f), TestWorld.Clip("bgm2", 10f));
         player.beginBGM = AudioNumber.PlayMiuse_002;
         EngineLoop.Step();
         AudioSource bgm = player.GetComponent<AudioSource>();
@@ -90,7 +76,7 @@ public class AudioTests
     public void NumberPlayer_OnceIsNotRestarted_OtherPlaysTakeAFreePooledSource_StopReachesOnlyOnce()
     {
         TestWorld.Boot();
-        AudioPlayer player = NumberPlayer(2, 1f);
+        AudioPlayer player = TestWorld.NumberPlayer(2, 1f);
         EngineLoop.Step();
 
         Send(new PlayAudioMsg(AudioNumber.PlaySoundEffect_001));
@@ -122,7 +108,7 @@ public class AudioTests
     {
         TestWorld.Boot();
         GlobalData.SetInt("AudioOpen", 0);
-        AudioPlayer number = NumberPlayer(1, 5f, TestWorld.Clip("bgm", 5f));
+        AudioPlayer number = TestWorld.NumberPlayer(1, 5f, TestWorld.Clip("bgm", 5f));
         AudioPlayer_EX byName = NamePlayer(new[] { TestWorld.Clip("pop", 5f) }, new[] { TestWorld.Clip("theme", 5f) });
         EngineLoop.Step();
         Assert.True(number.isMute);
@@ -245,7 +231,7 @@ public class AudioTests
     public void CharacterVoices_AnimatorStateEnterPlaysOneOfTheCharactersClipsForThatMood()
     {
         TestWorld.Boot();
-        AudioPlayer player = NumberPlayer(60, 0.1f);
+        AudioPlayer player = TestWorld.NumberPlayer(60, 0.1f);
         int happyEvents = 0;
         List<Animator> animators = new List<Animator>();
         foreach (var voice in Voices)
@@ -296,7 +282,7 @@ public class AudioTests
     public void HelpPrompts_18012To18018_MakeTheCharactersAudioHelpPlayItsPrompt()
     {
         TestWorld.Boot();
-        AudioPlayer player = NumberPlayer(60, 0.1f);
+        AudioPlayer player = TestWorld.NumberPlayer(60, 0.1f);
         Type[] helps = { typeof(AudioHelpCaptain), typeof(AudioHelpFrankenstein), typeof(AudioHelpMermaid), typeof(AudioHelpWitch), typeof(AudioHelpZombie), typeof(AudioHelpVampire) };
         foreach (Type help in helps)
         {
@@ -318,10 +304,9 @@ public class AudioTests
 
     static GameObject Box(string name, string tag, float x, float y)
     {
-        GameObject go = new GameObject(name);
+        GameObject go = TestWorld.Box(name, x, y);
         go.tag = tag;
-        go.transform.position = new Vector3(x, y, 0);
-        go.AddComponent<BoxCollider2D>().isTrigger = true;
+        go.GetComponent<BoxCollider2D>().isTrigger = true;
         return go;
     }
 
@@ -329,7 +314,7 @@ public class AudioTests
     public void TriggerSounds_PlayWhileTheTaggedColliderIsInside_StopOnExitOrDrop()
     {
         TestWorld.Boot();
-        AudioPlayer player = NumberPlayer(10, 5f);
+        AudioPlayer player = TestWorld.NumberPlayer(10, 5f);
         AudioBoxCharacter box = Box("Tub", "Untagged", 0, 0).AddComponent<AudioBoxCharacter>();
         box.audioNumber1 = AudioNumber.PlaySoundEffect_005;
         box.audioNumber2 = AudioNumber.PlaySoundEffect_006;

@@ -12,15 +12,10 @@ public class BehaviourTests
         Assert.True(expected == actual, expected + " != " + actual);
     }
 
-    static Vector2 At(float x, float y)
-    {
-        return TestWorld.Screen(new Vector3(x, y, 0));
-    }
-
     /// <summary>Moves a pressed pointer to the world point in steps, a drag event and a frame each.</summary>
     static void DragTo(GameObject go, PointerEventData e, float x, float y, int steps = 10)
     {
-        Vector2 from = e.position, to = At(x, y);
+        Vector2 from = e.position, to = TestWorld.Screen(x, y);
         for (int i = 1; i <= steps; i++)
         {
             e.position = Vector2.Lerp(from, to, (float)i / steps);
@@ -29,34 +24,11 @@ public class BehaviourTests
         }
     }
 
-    static PointerEventData Press(GameObject go, float x, float y)
-    {
-        PointerEventData e = TestWorld.Pointer(At(x, y));
-        ExecuteEvents.Execute(go, e, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(go, e, ExecuteEvents.beginDragHandler);
-        return e;
-    }
-
-    static void Release(GameObject go, PointerEventData e)
-    {
-        ExecuteEvents.Execute(go, e, ExecuteEvents.endDragHandler);
-        ExecuteEvents.Execute(go, e, ExecuteEvents.pointerUpHandler);
-    }
-
     static GameObject Tool(string name, TiggerCharacterTag tag, float x, float y)
     {
-        GameObject go = TestWorld.UI(TestWorld.Canvas(), name, typeof(Image), typeof(UGUIDrag));
-        go.transform.position = new Vector3(x, y, 0);
-        go.AddComponent<ToolBase>().tiggerTag = tag;
+        GameObject go = TestWorld.Tool<ToolBase>(TestWorld.Canvas(), name, x, y);
+        go.GetComponent<ToolBase>().tiggerTag = tag;
         return go;
-    }
-
-    static T Target<T>(string name, float x, float y) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = new Vector3(x, y, 0);
-        go.AddComponent<BoxCollider2D>();
-        return go.AddComponent<T>();
     }
 
     [Fact]
@@ -88,17 +60,17 @@ public class BehaviourTests
         clicks.OnClick.AddListener(() => click++);
         GameObject towel = Tool("Towel", TiggerCharacterTag.TiggerCharacterTag_2, -4, -3);
 
-        Box2DTiggerScale box = Target<Box2DTiggerScale>("Box", 0, 0);
+        Box2DTiggerScale box = TestWorld.Box("Box", 0, 0).AddComponent<Box2DTiggerScale>();
         box.tiggerTag = TiggerCharacterTag.TiggerCharacterTag_1;
         box.childIsTarget = true;
         Transform glow = new GameObject("Glow").transform;
         glow.SetParent(box.transform, false);
-        TiggerOnAction zone = Target<TiggerOnAction>("Zone", 0, 0);
+        TiggerOnAction zone = TestWorld.Box("Zone", 0, 0).AddComponent<TiggerOnAction>();
         int enter = 0, hover = 0, exit = 0;
         zone.onEnter.AddListener(() => enter++);
         zone.onHover.AddListener(() => hover++);
         zone.onExit.AddListener(() => exit++);
-        OnTriggerAction drain = Target<OnTriggerAction>("Drain", 2, 0);
+        OnTriggerAction drain = TestWorld.Box("Drain", 2, 0).AddComponent<OnTriggerAction>();
         drain.tag = "Soap";
         int inDrain = 0, outDrain = 0;
         drain.onTriggerEndter.AddListener(() => inDrain++);
@@ -112,16 +84,21 @@ public class BehaviourTests
         GameObject arrow = new GameObject("Arrow");
         arrow.AddComponent<SpriteRenderer>();
         arrow.AddComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_1;
+        GameObject otherArrow = new GameObject("OtherArrow", typeof(SpriteRenderer));
+        otherArrow.AddComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_2;
         EngineLoop.Step();
 
-        PointerEventData p = Press(soap, -4, 0);
+        PointerEventData p = TestWorld.Press(soap, TestWorld.Screen(-4, 0));
         DragTo(soap, p, 0, 0);
         EngineLoop.Run(0.5f);
         Image image = soap.GetComponent<Image>();
         Assert.Equal(0.5f, image.color.a, 3);
         Assert.Equal(new Vector2(200, 150), soap.GetComponent<RectTransform>().sizeDelta);
         Assert.Equal(0.3f, shadow.GetComponent<CanvasGroup>().alpha, 3);
+        // Only the arrow of the tool's tag shows, in place of its own sprite.
         Assert.True(arrow.transform.Find("_arrow").gameObject.activeSelf);
+        Assert.False(arrow.GetComponent<SpriteRenderer>().enabled);
+        Assert.Null(otherArrow.transform.Find("_arrow"));
         Assert.InRange(glow.localScale.x, 0.95f, 1f);
         Assert.Equal(1, enter);
         Assert.True(hover > 10);
@@ -136,7 +113,7 @@ public class BehaviourTests
         DragTo(soap, p, 4, 0);
         Assert.Equal(1, outDrain);
         Near(Vector3.one, glow.localScale);
-        Release(soap, p);
+        TestWorld.Release(soap, p);
         EngineLoop.Run(0.5f);
         Assert.Equal(1f, image.color.a, 3);
         Assert.Equal(new Vector2(100, 100), soap.GetComponent<RectTransform>().sizeDelta);
@@ -150,9 +127,9 @@ public class BehaviourTests
         Assert.Equal(1, click);
 
         // Another tool's hover shrinks the box.
-        p = Press(towel, -4, -3);
+        p = TestWorld.Press(towel, TestWorld.Screen(-4, -3));
         DragTo(towel, p, 0, 0);
-        Release(towel, p);
+        TestWorld.Release(towel, p);
         EngineLoop.Run(0.5f);
         Near(new Vector3(0, 0, 1), glow.localScale);
 
@@ -165,12 +142,12 @@ public class BehaviourTests
         shock.range = 0.1f;
         shock.rate = 5f;
         EngineLoop.Run(0.2f);
-        p = Press(shaker, 0, 0);
+        p = TestWorld.Press(shaker, TestWorld.Screen(0, 0));
         Vector3 scale = shaker.transform.localScale, pos = shaker.transform.localPosition;
         DragTo(shaker, p, 0, 0, 3);
         Assert.Equal(scale, shaker.transform.localScale);
         Assert.NotEqual(pos, shaker.transform.localPosition);
-        Release(shaker, p);
+        TestWorld.Release(shaker, p);
         EngineLoop.Step();
         scale = shaker.transform.localScale;
         pos = shaker.transform.localPosition;
@@ -205,10 +182,9 @@ public class BehaviourTests
         SetPosition follower = new GameObject("Follower").AddComponent<SetPosition>();
         follower.target = target.gameObject;
         SpriteRenderer sign = new GameObject("Sign").AddComponent<SpriteRenderer>();
-        Sprite before = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        sign.sprite = before;
+        sign.sprite = TestWorld.Art();
         ChangeSprite change = sign.gameObject.AddComponent<ChangeSprite>();
-        change.changeSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        change.changeSprite = TestWorld.Art();
         MaterialColorAction outline = sign.gameObject.AddComponent<MaterialColorAction>();
         outline.material = sign.material;
         outline.srcColor = Color.red;
@@ -311,25 +287,11 @@ public class BehaviourTests
     }
 
     [Fact]
-    public void AdsEntry_OnSceneStart_AndRatePrompt_WhileRatePanelIs1()
+    public void RatePrompt_WhileRatePanelIs1_AndAdsEntry_UnlessAdsWereBought()
     {
         TestWorld.Boot();
         TestWorld.Prefab("RateUsPanel_Why", typeof(RatePanel));
-        ShowRateUsPanel rate = null;
-        TestWorld.OnScene("HomeScene", () =>
-        {
-            new GameObject("GAAds").AddComponent<GAAds>().type = SceneType.Home;
-            new GameObject("OnBeginSceneRun").AddComponent<OnBeginSceneRun>();
-            rate = new GameObject("Rate").AddComponent<ShowRateUsPanel>();
-        });
-        TestWorld.OnScene("MapScene", () => new GameObject("GAAds").AddComponent<GAAds>().type = SceneType.Map);
-
-        LoadScene.LoadSceneStart("HomeScene", "LuanchPanel");
-        EngineLoop.Run(0.2f);
-        Assert.Equal(("stroy_home", true), Assert.Single(ModuleManager.Entered));
-        EngineLoop.Run(1.5f);
-        Assert.Equal(1, PluginManager.Instance.showBannerSceneIdx);
-
+        ShowRateUsPanel rate = new GameObject("Rate").AddComponent<ShowRateUsPanel>();
         rate.ShowRatePanel();
         EngineLoop.Step();
         Assert.Null(GameObject.Find("RateUsPanel_Why"));
@@ -339,14 +301,15 @@ public class BehaviourTests
         EngineLoop.Run(0.5f);
         Assert.Equal(2, GlobalData.GetInt("RatePanel"));
 
-        LoadScene.LoadSceneStart("MapScene", "LoadingPanel");
+        // The home scene's entry is in HomeTests; the map's has no banner.
+        TestWorld.Load("MapScene", () => new GameObject("GAAds").AddComponent<GAAds>().type = SceneType.Map);
         EngineLoop.Run(0.2f);
-        Assert.Equal(("stroy_map", false), ModuleManager.Entered[1]);
+        Assert.Equal(("stroy_map", false), Assert.Single(ModuleManager.Entered));
         // Once ads are removed by purchase (the test's own switch), no scene enters its ad module.
         PluginManager.TestOnlyAdRemovedByIAP = true;
-        LoadScene.LoadSceneStart("HomeScene", "LuanchPanel");
+        LoadScene.LoadSceneStart("MapScene", "LoadingPanel");
         EngineLoop.Run(0.2f);
-        Assert.Equal(2, ModuleManager.Entered.Count);
+        Assert.Single(ModuleManager.Entered);
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -65,27 +64,8 @@ public class HomeTests
         return true;
     }
 
-    static AudioSource Playing(string clip)
-    {
-        return Resources.FindObjectsOfTypeAll(typeof(AudioSource)).Cast<AudioSource>()
-            .FirstOrDefault(s => s.isPlaying && s.clip != null && s.clip.name == clip);
-    }
-
     [Fact]
-    public void LaunchLoadsHomeSceneAndStartsIt()
-    {
-        Launch();
-        EngineLoop.Run(0.2f);
-        Assert.Equal("HomeScene", SceneManager.GetActiveScene().name);
-        Assert.Equal(1, homeLoads);
-        // LoadScene's level start reached the scene: the home ad module is entered; no lock state was written.
-        Assert.Equal(("stroy_home", true), ModuleManager.Entered.Single());
-        Assert.False(PlayerPrefs.HasKey("StoreState"));
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void HomeScreenPopsWidgetsInOrderThenPlaysTheSong()
+    public void LaunchLoadsHomeScene_WhichPopsWidgetsInOrderThenPlaysTheSong()
     {
         Launch();
         Transform panel = home.transform;
@@ -113,8 +93,12 @@ public class HomeTests
         Assert.True(panel.Find("StartBtn").GetComponent<LoopSnake>().enabled);
         Assert.True(panel.Find("StartBtn").GetComponent<BreathingScale>().enabled);
         Assert.True(panel.Find("PrvacyPolicyBtn").GetComponent<BreathingScale>().enabled);
-        Assert.NotNull(Playing(Song));
+        Assert.True(TestWorld.Source(Song).isPlaying);
         Assert.Equal(1, PluginManager.Instance.showBannerSceneIdx);
+        Assert.Equal(("HomeScene", 1), (TestWorld.Scene(), homeLoads));
+        // LoadScene's level start reached the scene: the home ad module is entered; no lock state was written.
+        Assert.Equal(("stroy_home", true), ModuleManager.Entered.Single());
+        Assert.False(PlayerPrefs.HasKey("StoreState"));
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -127,11 +111,11 @@ public class HomeTests
         TestWorld.Click(tog);
         Assert.Equal(0, GlobalData.GetInt("AudioOpen"));
         Assert.True(audio.isMute);
-        Assert.True(Playing(Song).mute);
+        Assert.True(TestWorld.Source(Song).mute);
         TestWorld.Click(tog);
         Assert.Equal(1, GlobalData.GetInt("AudioOpen"));
         Assert.False(audio.isMute);
-        Assert.False(Playing(Song).mute);
+        Assert.False(TestWorld.Source(Song).mute);
 
         // Muted again, then home once more: the new screen starts with the toggle on and its player muted.
         TestWorld.Click(tog);
@@ -167,7 +151,7 @@ public class HomeTests
         Assert.True(home.ps.isPlaying);
         Assert.False(Tap(start));
         EngineLoop.Run(2f);
-        Assert.Equal("OpeningScene", SceneManager.GetActiveScene().name);
+        Assert.Equal("OpeningScene", TestWorld.Scene());
         Assert.Equal(1, openingLoads);
         Assert.Empty(EngineLoop.Errors);
     }

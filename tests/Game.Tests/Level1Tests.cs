@@ -2,7 +2,6 @@ using System;
 using DragonBones;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -44,23 +43,23 @@ public class Level1Tests
         character.shoes = s.shoes;
         character.bag = s.bag;
 
-        s.hair = Box("Hair", 0, 3, 3, 1.5f);
+        s.hair = TestWorld.Box("Hair", 0, 3, 3, 1.5f);
         Lv1Tool1_Character hair = s.hair.AddComponent<Lv1Tool1_Character>();
         hair.Tool1 = new GameObject("Tool1");
         hair.back1 = new GameObject("back1");
         hair.back2 = s.back2 = new GameObject("back2");
         s.back2.SetActive(false);
         hair.ps = new GameObject("HairPs").AddComponent<Particle2DSystem>();
-        Box("Teeth", 0, 1, 2, 1);
-        Box("ClothingTarget", 0, -1.5f, 3, 2).AddComponent<TiggerOnAction>().onEnter.AddListener(character.ChangeClothing);
-        Box("ShoesTarget", 0, -4, 3, 1).AddComponent<TiggerOnAction>().onEnter.AddListener(character.ChangeShoes);
+        TestWorld.Box("Teeth", 0, 1, 2, 1);
+        TestWorld.Box("ClothingTarget", 0, -1.5f, 3, 2).AddComponent<TiggerOnAction>().onEnter.AddListener(character.ChangeClothing);
+        TestWorld.Box("ShoesTarget", 0, -4, 3, 1).AddComponent<TiggerOnAction>().onEnter.AddListener(character.ChangeShoes);
 
-        s.comb = Tool(canvas, "Comb", typeof(Lv1Tool1), 3);
-        s.comb.GetComponent<Lv1Tool1>().toolIndex = 6;
-        s.brush = Tool(canvas, "Toothbrush", typeof(LV1Tool2), 1);
+        // Each tool at the left of the row of its target.
+        s.comb = TestWorld.Tool<Lv1Tool1>(canvas, "Comb", -7, 3, 6);
+        s.brush = TestWorld.Tool<LV1Tool2>(canvas, "Toothbrush", -7, 1);
         s.brush.GetComponent<LV1Tool2>().ps = new GameObject("BrushPs").AddComponent<ParticleSystem>();
-        s.outfit = Tool(canvas, "Outfit", typeof(Lv1Tool3), -1.5f);
-        s.shoesTool = Tool(canvas, "ShoesTool", typeof(Lv1Tool3), -4);
+        s.outfit = TestWorld.Tool<Lv1Tool3>(canvas, "Outfit", -7, -1.5f);
+        s.shoesTool = TestWorld.Tool<Lv1Tool3>(canvas, "ShoesTool", -7, -4);
         return s;
     }
 
@@ -75,22 +74,6 @@ public class Level1Tests
         return t;
     }
 
-    static GameObject Box(string name, float x, float y, float w, float h)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = new Vector3(x, y, 0);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-        return go;
-    }
-
-    /// <summary>A UI tool at the left of the row of its target.</summary>
-    static GameObject Tool(Transform canvas, string name, Type tool, float y)
-    {
-        GameObject go = TestWorld.UI(canvas, name, typeof(Image), typeof(UGUIDrag), tool);
-        go.transform.position = new Vector3(-7, y, 0);
-        return go;
-    }
-
     /// <summary>The comb popup: the hair image, the trigger the comb hovers, a particle.</summary>
     static void HairPopup()
     {
@@ -101,11 +84,7 @@ public class Level1Tests
         trigger.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
         p.AddComponent<Lv1Pop_Tool1>().ps = TestWorld.UI(p.transform, "Ps", typeof(Particle2DUGUI)).GetComponent<Particle2DUGUI>();
         for (int i = 2; i <= 5; i++)
-        {
-            Sprite sp = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-            sp.name = "hair_" + i;
-            Resources.Add(sp.name, sp);
-        }
+            TestWorld.Art("hair_" + i);
     }
 
     /// <summary>The packing popup: five items above their five blocks in the bag.</summary>
@@ -122,9 +101,7 @@ public class Level1Tests
     /// <summary>Presses tool, drags it onto to and holds it there until until holds.</summary>
     static void Hold(GameObject tool, Vector3 to, Func<bool> until, float maxSeconds)
     {
-        PointerEventData e = TestWorld.Pointer(TestWorld.Screen(tool.transform.position));
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.beginDragHandler);
+        PointerEventData e = TestWorld.Press(tool, TestWorld.Screen(tool.transform.position));
         Vector2 from = e.position;
         for (int i = 1; i <= 5; i++)
         {
@@ -133,8 +110,7 @@ public class Level1Tests
             EngineLoop.Step();
         }
         Assert.True(EngineLoop.RunUntil(until, maxSeconds));
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.endDragHandler);
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.pointerUpHandler);
+        TestWorld.Release(tool, e);
         EngineLoop.Step();
     }
 
@@ -147,13 +123,11 @@ public class Level1Tests
     public void Level1_PlaysFromLvStartToTheMap_WithProgressSaved()
     {
         TestWorld.Boot();
-        LvManager.ResetLv();
         TestWorld.LevelPanels();
         HairPopup();
         PackingPopup();
         Lv1 s = null;
-        TestWorld.OnScene("Lv1Scene_STM0005", () => s = BuildLv1());
-        LoadScene.LoadSceneStart("Lv1Scene_STM0005", "LoadingPanel");
+        TestWorld.Load("Lv1Scene_STM0005", () => s = BuildLv1());
 
         // The preface closes by itself (no story clip); then the character's intro.
         Assert.True(EngineLoop.RunUntil(() => s != null && s.armature.lastAnimationName == "newAnimation", 5));
@@ -189,8 +163,7 @@ public class Level1Tests
         Assert.Equal(0f, s.shoes.Find("Before").GetComponent<SpriteRenderer>().color.a, 3);
 
         // Packing: each item dropped in its block counts (the blocks' events on this instance).
-        GameObject packing = null;
-        Assert.True(EngineLoop.RunUntil(() => (packing = GameObject.Find("Lv1Pop_Tool5")) != null, 1));
+        GameObject packing = TestWorld.WaitFor("Lv1Pop_Tool5", 1);
         Lv1Pop_Tool5 pack = packing.GetComponent<Lv1Pop_Tool5>();
         for (int i = 1; i <= 5; i++)
         {
@@ -206,15 +179,10 @@ public class Level1Tests
             DragOnto(packing.transform.Find("Tool5_Tool" + i).gameObject, packing.transform.Find("ToolBlock" + i));
         Assert.True(s.bag.activeSelf);
 
-        GameObject reward = null;
-        Assert.True(EngineLoop.RunUntil(() => (reward = GameObject.Find("RewardPopPanel")) != null, 2));
+        TestWorld.WaitFor("RewardPopPanel", 2);
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, s.probe.ticks);
         Assert.Equal(0, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        EngineLoop.Run(0.5f);
-        TestWorld.Click(reward.transform.Find("CloseBtn").gameObject);
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MapScene", 2));
-        Assert.Equal(1, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        Assert.Equal(0, PlayerPrefs.GetInt("CurSceneIndex"));
+        TestWorld.RewardToMap(1);
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -44,10 +43,10 @@ public class Level2Tests
             float y = 4 - 1.5f * i;
             s.groups[i] = new GameObject("Tool" + (i + 1) + "_Colliders");
             for (int j = 0; j < 2; j++)
-                Box("Spot" + (i + 1) + j, -2 + 4 * j, y, 1.5f, 1).transform.SetParent(s.groups[i].transform);
+                TestWorld.Box("Spot" + (i + 1) + j, -2 + 4 * j, y, 1.5f, 1).transform.SetParent(s.groups[i].transform);
             foreach (BoxCollider2D spot in s.groups[i].GetComponentsInChildren<BoxCollider2D>())
                 spot.enabled = false;
-            s.stepTools[i] = Box("Lv2Tool" + (i + 1), -7, y, 1, 1);
+            s.stepTools[i] = TestWorld.Box("Lv2Tool" + (i + 1), -7, y);
             s.stepTools[i].AddComponent<SpriteRenderer>();
             s.stepTools[i].AddComponent<SpriteDrag>();
             Lv2StepTool tool = s.stepTools[i].AddComponent<Lv2StepTool>();
@@ -77,7 +76,7 @@ public class Level2Tests
         {
             for (int j = 0; j < 4; j++)
             {
-                GameObject block = Box(Kinds[k] + "Block" + j, -7 + 2 * (j + 4 * (k % 2)), k < 2 ? -1 : -2.5f, 1, 1);
+                GameObject block = TestWorld.Box(Kinds[k] + "Block" + j, -7 + 2 * (j + 4 * (k % 2)), k < 2 ? -1 : -2.5f);
                 block.tag = Kinds[k];
                 block.AddComponent<Lv2Tool4Block>();
                 s.blocks.Add(block);
@@ -85,7 +84,7 @@ public class Level2Tests
         }
 
         // Step 5: the vase, tapped through its SpriteTouch.
-        s.vase = Box("Vase", 7, -4, 1.5f, 2);
+        s.vase = TestWorld.Box("Vase", 7, -4, 1.5f, 2);
         s.vase.GetComponent<BoxCollider2D>().enabled = false;
         Lv2Tool5 vase = s.vase.AddComponent<Lv2Tool5>();
         vase.toolIndex = 5;
@@ -109,14 +108,6 @@ public class Level2Tests
         level.ps = new GameObject("Ps").AddComponent<ParticleSystem>();
         level.ps_1 = new GameObject("Ps_1").AddComponent<Particle2DSystem>();
         return s;
-    }
-
-    static GameObject Box(string name, float x, float y, float w, float h)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = new Vector3(x, y, 0);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-        return go;
     }
 
     static SpriteRenderer Light(string name)
@@ -154,16 +145,9 @@ public class Level2Tests
         for (int i = 1; i <= 5; i++)
         {
             TestWorld.Button(p, "Item" + i);
-            Sprite sp = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-            sp.name = "Flower" + i;
-            Resources.Add(sp.name, sp);
+            TestWorld.Art("Flower" + i);
         }
         p.gameObject.AddComponent<Lv2Tool5Panel>().ps = TestWorld.UI(p, "Ps", typeof(Particle2DUGUI)).GetComponent<Particle2DUGUI>();
-    }
-
-    static Vector2 Screen(Vector3 world)
-    {
-        return TestWorld.Screen(world);
     }
 
     /// <summary>The piece that has landed and waits to be placed, or null.</summary>
@@ -180,7 +164,7 @@ public class Level2Tests
             Lv2Tool4TablewareUnit piece = null;
             Assert.True(EngineLoop.RunUntil(() => (piece = Loose(s)) != null, 3));
             GameObject block = s.blocks.First(b => b.tag == piece.tag && b.GetComponent<BoxCollider2D>().enabled);
-            TestWorld.Drag(piece.gameObject, Screen(piece.transform.position), Screen(block.transform.position));
+            TestWorld.Drag(piece.gameObject, TestWorld.Screen(piece.transform.position), TestWorld.Screen(block.transform.position));
         }
     }
 
@@ -200,34 +184,28 @@ public class Level2Tests
     }
 
     [Fact]
-    public void TableSetting_PiecesStayOnlyOnBlocksOfTheirKind_ThenTheCallback()
+    public void TableSetting_APieceOnABlockOfAnotherKindStaysLoose()
     {
         TestWorld.Boot();
         Lv2 s = BuildLv2();
         EngineLoop.Step();
-        bool done = false;
-        MsgCenter.Instance.SendToMsg(new ToolActionMsg(4, new UnityAction(() => done = true)));
+        MsgCenter.Instance.SendToMsg(new ToolActionMsg(4, new UnityAction(() => { })));
 
         // A piece dropped on a block of another kind stays loose, and no next piece comes.
         Lv2Tool4TablewareUnit first = null;
         Assert.True(EngineLoop.RunUntil(() => (first = Loose(s)) != null, 2));
         GameObject wrong = s.blocks.First(b => b.tag == (first.tag == "Knife" ? "Fork" : "Knife") && Math.Abs(b.transform.position.x) == 1);
-        TestWorld.Drag(first.gameObject, Screen(first.transform.position), Screen(wrong.transform.position));
+        TestWorld.Drag(first.gameObject, TestWorld.Screen(first.transform.position), TestWorld.Screen(wrong.transform.position));
         EngineLoop.Run(1.5f);
         Assert.Same(first, Loose(s));
         Assert.Single(s.tableware.GetComponentsInChildren<Lv2Tool4TablewareUnit>());
         Assert.True(wrong.GetComponent<BoxCollider2D>().enabled);
-
-        SetTheTable(s);
-        Assert.True(EngineLoop.RunUntil(() => done, 2));
-        Assert.Equal(new[] { 4 }, s.probe.points);
-        foreach (GameObject block in s.blocks)
-            Assert.Equal(block.tag, Assert.Single(block.GetComponentsInChildren<Lv2Tool4TablewareUnit>()).tag);
+        Assert.Empty(s.probe.points);
         Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
-    public void Vase_AChosenFlowerEndsTheStep_TickWithoutOneDoesNot()
+    public void Vase_TickWithTheOldFlowerOrWithoutAChoiceDoesNotEndTheStep()
     {
         TestWorld.Boot();
         VasePanel();
@@ -248,14 +226,6 @@ public class Level2Tests
         Assert.False(s.vase.transform.Find("Petal").gameObject.activeSelf);
         Assert.False(done);
         Assert.Empty(s.probe.points);
-
-        // Flower 4 chosen: it goes in the vase, then mission 5 and the callback.
-        Transform panel = OpenVase(s);
-        TestWorld.Click(panel.Find("Item4").gameObject);
-        TestWorld.Click(panel.Find("TickBtn").gameObject);
-        Assert.Equal("Flower4", flower.sprite.name);
-        Assert.True(EngineLoop.RunUntil(() => done, 2));
-        Assert.Equal(new[] { 5 }, s.probe.points);
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -263,11 +233,9 @@ public class Level2Tests
     public void Level2_PlaysFromLvStartToTheMap_WithProgressSaved()
     {
         TestWorld.Boot();
-        LvManager.ResetLv();
         TestWorld.LevelPanels();
         VasePanel();
         Lv2 s = null;
-        TestWorld.OnScene("Lv2Scene_STM0005", () => s = BuildLv2());
         List<string> said = new List<string>();
         float leslieAtLine9 = 0;
         MsgListener.Listen(m =>
@@ -276,7 +244,7 @@ public class Level2Tests
             if (said.Last() == "Line 9.")
                 leslieAtLine9 = s.leslie.GetCurrentAnimatorStateInfo(s.leslie.GetLayerIndex("BL")).normalizedTime;
         }, TalkPanel_SayMsg.Msg_ID);
-        LoadScene.LoadSceneStart("Lv2Scene_STM0005", "LoadingPanel");
+        TestWorld.Load("Lv2Scene_STM0005", () => s = BuildLv2());
 
         // Steps 1 to 3: each tool across the two spots its step enables.
         Assert.True(EngineLoop.RunUntil(() => s != null, 1));
@@ -285,25 +253,23 @@ public class Level2Tests
             BoxCollider2D spot = s.groups[i].GetComponentInChildren<BoxCollider2D>();
             Assert.True(EngineLoop.RunUntil(() => spot.enabled, 3));
             Vector3 from = s.stepTools[i].transform.position;
-            TestWorld.Drag(s.stepTools[i], Screen(from), Screen(from + new Vector3(12, 0, 0)));
+            TestWorld.Drag(s.stepTools[i], TestWorld.Screen(from), TestWorld.Screen(from + new Vector3(12, 0, 0)));
         }
         SetTheTable(s);
         Assert.True(EngineLoop.RunUntil(() => s.vase.GetComponent<BoxCollider2D>().enabled, 3));
+        foreach (GameObject block in s.blocks)
+            Assert.Equal(block.tag, Assert.Single(block.GetComponentsInChildren<Lv2Tool4TablewareUnit>()).tag);
         Transform panel = OpenVase(s);
         TestWorld.Click(panel.Find("Item2").gameObject);
         TestWorld.Click(panel.Find("TickBtn").gameObject);
+        Assert.Equal("Flower2", s.vase.transform.Find("Flower").GetComponent<SpriteRenderer>().sprite.name);
 
-        GameObject reward = null;
-        Assert.True(EngineLoop.RunUntil(() => (reward = GameObject.Find("RewardPopPanel")) != null, 40));
+        TestWorld.WaitFor("RewardPopPanel", 40);
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, s.probe.ticks);
         Assert.Equal(new[] { 6, 7, 8, 9, 10, 11, 12, 71, 13, 14 }.Select(n => "Line " + n + "."), said);
         // Leslie's line 8 waited for her own "BL" layer's state to end.
         Assert.True(leslieAtLine9 >= 1f);
-        EngineLoop.Run(0.5f);
-        TestWorld.Click(reward.transform.Find("CloseBtn").gameObject);
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MapScene", 2));
-        Assert.Equal(2, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        Assert.Equal(1, PlayerPrefs.GetInt("CurSceneIndex"));
+        TestWorld.RewardToMap(2);
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -1,7 +1,6 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -18,15 +17,6 @@ public class Level3Tests
         public Lv3Character_Control face;
         public SpriteRenderer outfitSprite;
         public Lv3Clothing clothing4, clothing5;
-    }
-
-    static SpriteRenderer Renderer(string name, Transform parent, float alpha)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-        sr.color = new Color(1, 1, 1, alpha);
-        return sr;
     }
 
     static BoxCollider2D Box(GameObject go, float size)
@@ -61,16 +51,6 @@ public class Level3Tests
         return go;
     }
 
-    static void Art(params string[] keys)
-    {
-        foreach (string key in keys)
-        {
-            Sprite sp = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.one * 0.5f);
-            sp.name = key;
-            Resources.Add(key, sp);
-        }
-    }
-
     /// <summary>The scene's objects as the level's scene holds them; the character waits off stage.</summary>
     static Lv3Scene Build()
     {
@@ -86,10 +66,10 @@ public class Level3Tests
         lv.staff = Cast("Staff");
         lv.megan = Cast("Megan");
         lv.leslie = Cast("Leslie");
-        lv.BG1 = Renderer("BG1", null, 0);
-        lv.BG2 = Renderer("BG2", null, 0);
-        lv.BG3 = Renderer("BG3", null, 0);
-        lv.BG4 = Renderer("BG4", null, 0);
+        lv.BG1 = TestWorld.Renderer("BG1", null, 0);
+        lv.BG2 = TestWorld.Renderer("BG2", null, 0);
+        lv.BG3 = TestWorld.Renderer("BG3", null, 0);
+        lv.BG4 = TestWorld.Renderer("BG4", null, 0);
         lv.ps = new GameObject("ps").AddComponent<ParticleSystem>();
         Transform ch = lv.characterTrans;
 
@@ -98,18 +78,18 @@ public class Level3Tests
         s.hair.transform.localPosition = new Vector3(0, 1, 0);
         Box(s.hair, 3);
         Lv3Tool1_Character hair = s.hair.AddComponent<Lv3Tool1_Character>();
-        hair.before = Renderer("Before", s.hair.transform, 1).gameObject;
-        hair.after = s.after = Renderer("After", s.hair.transform, 0).gameObject;
+        hair.before = TestWorld.Renderer("Before", s.hair.transform, 1).gameObject;
+        hair.after = s.after = TestWorld.Renderer("After", s.hair.transform, 0).gameObject;
 
         s.face = new GameObject("Face").AddComponent<Lv3Character_Control>();
         s.face.transform.SetParent(ch, false);
         s.face.toolIndex = 2;
-        s.face.brow = Renderer("Brow", s.face.transform, 0);
-        s.face.eyeshadow = Renderer("EyeShadow", s.face.transform, 0);
-        s.face.liner = Renderer("Liner", s.face.transform, 0);
-        s.face.blusher = Renderer("Blusher", s.face.transform, 0);
-        s.face.lip = Renderer("Lip", s.face.transform, 0);
-        s.outfitSprite = Renderer("Outfit", ch, 0);
+        s.face.brow = TestWorld.Renderer("Brow", s.face.transform, 0);
+        s.face.eyeshadow = TestWorld.Renderer("EyeShadow", s.face.transform, 0);
+        s.face.liner = TestWorld.Renderer("Liner", s.face.transform, 0);
+        s.face.blusher = TestWorld.Renderer("Blusher", s.face.transform, 0);
+        s.face.lip = TestWorld.Renderer("Lip", s.face.transform, 0);
+        s.outfitSprite = TestWorld.Renderer("Outfit", ch, 0);
 
         s.clothing4 = Clothing("Clothing4", ch, -1.5f);
         s.clothing5 = Clothing("Clothing5", ch, -3.5f);
@@ -137,8 +117,8 @@ public class Level3Tests
         go.transform.localPosition = new Vector3(0, y, 0);
         Box(go, 1);
         Lv3Clothing c = go.AddComponent<Lv3Clothing>();
-        c.before = Renderer("Before", go.transform, 1);
-        c.after = Renderer("After", go.transform, 0);
+        c.before = TestWorld.Renderer("Before", go.transform, 1);
+        c.after = TestWorld.Renderer("After", go.transform, 0);
         c.after.gameObject.SetActive(false);
         return c;
     }
@@ -146,12 +126,7 @@ public class Level3Tests
     /// <summary>The panel prefabs the level opens, and the art it loads by name.</summary>
     static void Prefabs()
     {
-        TestWorld.Button(TestWorld.Prefab("PrefacePanel").transform, "Preface_CloseBtn");
-        TestWorld.Button(TestWorld.Prefab("RewardPopPanel").transform, "CloseBtn");
-        GameObject talk = TestWorld.Prefab("TalkPanel");
-        TestWorld.UI(talk.transform, "Text", typeof(Text));
-        TestWorld.UI(TestWorld.UI(talk.transform, "IconFrame").transform, "Icon", typeof(Image));
-        TestWorld.UI(talk.transform, "NameIcon", typeof(Image));
+        TestWorld.LevelPanels();
 
         Transform makeup = TestWorld.Prefab("Lv3Tool2Panel", typeof(Image)).transform;
         string[] fronts = { "brow", "eyeshadow", "liner", "blusher", "lip" };
@@ -161,7 +136,8 @@ public class Level3Tests
             Transform items = TestWorld.UI(TestWorld.UI(makeup, "BtnContent_" + c).transform, "Item").transform;
             TestWorld.Button(items, "Item1");
             TestWorld.Button(items, "Item2");
-            Art(fronts[c - 1] + "1", fronts[c - 1] + "2");
+            TestWorld.Art(fronts[c - 1] + "1");
+            TestWorld.Art(fronts[c - 1] + "2");
         }
         TestWorld.UI(makeup, "ScrollView", typeof(ScrollRect));
         foreach (string n in new[] { "Brow_tool", "EyesShadow_tool", "Liner_tool", "Blusher_tool", "Mouse_tool" })
@@ -177,7 +153,8 @@ public class Level3Tests
         TestWorld.Button(outfit, "CloseBtn");
         TestWorld.Button(outfit, "Outfit_1");
         TestWorld.Button(outfit, "Outfit_2");
-        Art("Tool3_1", "Tool3_2");
+        TestWorld.Art("Tool3_1");
+        TestWorld.Art("Tool3_2");
     }
 
     static Vector2 At(GameObject go)
@@ -188,17 +165,14 @@ public class Level3Tests
     /// <summary>Drags the comb onto the hair and keeps combing there for seconds, then lets go.</summary>
     static void Comb(Lv3Scene s, float seconds)
     {
-        PointerEventData e = TestWorld.Pointer(At(s.comb));
-        ExecuteEvents.Execute(s.comb, e, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(s.comb, e, ExecuteEvents.beginDragHandler);
+        PointerEventData e = TestWorld.Press(s.comb, At(s.comb));
         for (int i = 0; i < seconds * 30; i++)
         {
             e.position = TestWorld.Screen(s.hair.transform.position + new Vector3(i % 20 < 10 ? -0.5f : 0.5f, 0, 0));
             ExecuteEvents.Execute(s.comb, e, ExecuteEvents.dragHandler);
             EngineLoop.Step();
         }
-        ExecuteEvents.Execute(s.comb, e, ExecuteEvents.endDragHandler);
-        ExecuteEvents.Execute(s.comb, e, ExecuteEvents.pointerUpHandler);
+        TestWorld.Release(s.comb, e);
         EngineLoop.Run(1.5f);
     }
 
@@ -270,26 +244,6 @@ public class Level3Tests
     }
 
     [Fact]
-    public void Makeup_OneItemInEachCategory_ShowsClose_AppliesFiveSprites_SendsMission2()
-    {
-        Lv3Scene s = Direct();
-        Lv3Tool2Panel panel = OpenMakeup(s);
-        Pick(panel, 1, 2, 3, 4, 5);
-        Assert.Equal(-30f, panel.transform.Find("Lv3Tool2CloseBtn").GetComponent<RectTransform>().anchoredPosition.y, 3);
-
-        CloseMakeup(panel);
-        Assert.True(panel == null);
-        Assert.Equal("brow2", s.face.brow.sprite.name);
-        Assert.Equal("eyeshadow2", s.face.eyeshadow.sprite.name);
-        Assert.Equal("liner2", s.face.liner.sprite.name);
-        Assert.Equal("blusher2", s.face.blusher.sprite.name);
-        Assert.Equal("lip2", s.face.lip.sprite.name);
-        Assert.Equal(1f, s.face.lip.color.a, 3);
-        Assert.Equal(new[] { 2 }, s.probe.points);
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
     public void Makeup_ClosedWithACategoryUnpicked_AppliesPicksWithoutMission_ThenReopens()
     {
         Lv3Scene s = Direct();
@@ -301,18 +255,27 @@ public class Level3Tests
         Assert.Null(s.face.lip.sprite);
         Assert.Empty(s.probe.points);
 
+        // One item in each category: the close button shows, all five sprites go on, mission 2.
         panel = OpenMakeup(s);
-        Assert.NotNull(panel);
         Pick(panel, 1, 2, 3, 4, 5);
+        Assert.Equal(-30f, panel.transform.Find("Lv3Tool2CloseBtn").GetComponent<RectTransform>().anchoredPosition.y, 3);
         CloseMakeup(panel);
+        Assert.True(panel == null);
+        Assert.Equal(new[] { "brow2", "eyeshadow2", "liner2", "blusher2", "lip2" },
+            new[] { s.face.brow, s.face.eyeshadow, s.face.liner, s.face.blusher, s.face.lip }.Select(r => r.sprite.name));
+        Assert.Equal(1f, s.face.lip.color.a, 3);
         Assert.Equal(new[] { 2 }, s.probe.points);
         Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
-    public void Outfit_ChosenOutfitGoesOnCharacter_ClosingSendsMission3()
+    public void Outfit_ClosedWithoutAChoiceSendsNoMission_TheChosenOneGoesOnAndSendsMission3()
     {
         Lv3Scene s = Direct();
+        Dress(s, false);
+        Assert.True(GameObject.Find("SecondPopPanel") == null);
+        Assert.Empty(s.probe.points);
+
         Dress(s, true);
         Assert.Equal("Tool3_2", s.outfitSprite.sprite.name);
         Assert.True(GameObject.Find("SecondPopPanel") == null);
@@ -321,60 +284,36 @@ public class Level3Tests
     }
 
     [Fact]
-    public void Outfit_ClosedWithoutAChoice_SendsNoMission()
+    public void Level3_FromLvStart_ThroughAllFiveTools_EndingAndReward_ToMap()
     {
-        Lv3Scene s = Direct();
-        Dress(s, false);
-        Assert.True(GameObject.Find("SecondPopPanel") == null);
-        Assert.Empty(s.probe.points);
-        Assert.Empty(EngineLoop.Errors);
-    }
+        TestWorld.Boot();
+        Prefabs();
+        Lv3Scene s = null;
+        TestWorld.Load("Lv3Scene_STM0005", () => s = Build());
+        Assert.True(EngineLoop.RunUntil(() => s != null && Mathf.Approximately(s.lv.characterTrans.localPosition.x, 0.7f), 10));
+        EngineLoop.Run(2.5f);
 
-    [Fact]
-    public void DropTools_EachSendsItsMission_TargetFadesToAfter()
-    {
-        Lv3Scene s = Direct();
+        Comb(s, 4.5f);
+        Lv3Tool2Panel makeup = OpenMakeup(s);
+        Pick(makeup, 1, 2, 3, 4, 5);
+        CloseMakeup(makeup);
+        Dress(s, true);
         Drop(s.tool4, s.clothing4);
         Drop(s.tool5, s.clothing5);
-        Assert.Equal(new[] { 4, 5 }, s.probe.points);
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, s.probe.ticks);
+        // Each drop tool fades its target to after and retires.
         Assert.Equal(1f, s.clothing4.after.color.a, 3);
         Assert.Equal(0f, s.clothing4.before.color.a, 3);
         Assert.Equal(1f, s.clothing5.after.color.a, 3);
         Assert.False(s.clothing5.GetComponent<BoxCollider2D>().enabled);
         Assert.False(s.tool4.GetComponent<Image>().raycastTarget);
-        Assert.Empty(EngineLoop.Errors);
-    }
 
-    [Fact]
-    public void Level3_FromLvStart_ThroughAllFiveTools_EndingAndReward_ToMap()
-    {
-        TestWorld.Boot();
-        LvManager.ResetLv();
-        Prefabs();
-        Lv3Scene s = null;
-        TestWorld.OnScene("Lv3Scene_STM0005", () => s = Build());
-        LoadScene.LoadSceneStart("Lv3Scene_STM0005", "LoadingPanel");
-        Assert.True(EngineLoop.RunUntil(() => s != null && Mathf.Approximately(s.lv.characterTrans.localPosition.x, 0.7f), 10));
-        EngineLoop.Run(2.5f);
-
-        Comb(s, 4.5f);
-        Pick(OpenMakeup(s), 1, 2, 3, 4, 5);
-        CloseMakeup(GameObject.Find("Lv3Tool2Panel").GetComponent<Lv3Tool2Panel>());
-        Dress(s, true);
-        Drop(s.tool4, s.clothing4);
-        Drop(s.tool5, s.clothing5);
-        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, s.probe.ticks);
-
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("RewardPopPanel") != null, 60));
+        TestWorld.WaitFor("RewardPopPanel", 60);
         Assert.True(s.lv.leslie.gameObject.activeSelf);
         Assert.Equal(1f, s.lv.BG4.color.a, 3);
         Assert.Equal("Line 24.", GameObject.Find("TalkPanel").transform.Find("Text").GetComponent<Text>().text);
         Assert.NotEqual(3, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        EngineLoop.Run(0.5f);
-        TestWorld.Click(GameObject.Find("RewardPopPanel").transform.Find("CloseBtn").gameObject);
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MapScene", 5));
-        Assert.Equal(3, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        Assert.Equal(2, PlayerPrefs.GetInt("CurSceneIndex"));
+        TestWorld.RewardToMap(3);
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -21,15 +20,6 @@ public class Level4Tests
         public Transform[] screws;
     }
 
-    static SpriteRenderer Renderer(string name, Transform parent, float alpha = 1)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-        sr.color = new Color(1, 1, 1, alpha);
-        return sr;
-    }
-
     static BoxCollider2D Box(GameObject go)
     {
         BoxCollider2D box = go.AddComponent<BoxCollider2D>();
@@ -40,7 +30,7 @@ public class Level4Tests
     /// <summary>A sprite that takes taps once the level enables its collider.</summary>
     static GameObject Touch(string name, Transform parent)
     {
-        GameObject go = Renderer(name, parent).gameObject;
+        GameObject go = TestWorld.Renderer(name, parent).gameObject;
         Box(go).enabled = false;
         go.AddComponent<SpriteTouch>();
         return go;
@@ -56,14 +46,14 @@ public class Level4Tests
         SceneControl_Lv4 lv = s.lv = new GameObject("SceneControl_Lv4").AddComponent<SceneControl_Lv4>();
         lv.MissionPoint = new int[] { 2, 1, 2, 1, 1 };
         lv.camera = Touch("PhotoCamera", game).transform;
-        lv.camera_Step2 = Renderer("Camera_Step2", game).transform;
-        lv.Tool1UI = Renderer("Tool1UI", game, 0).gameObject;
+        lv.camera_Step2 = TestWorld.Renderer("Camera_Step2", game).transform;
+        lv.Tool1UI = TestWorld.Renderer("Tool1UI", game, 0).gameObject;
         s.light = lv.light = Touch("Light", game);
         s.light.transform.position = new Vector3(5, 3, 0);
-        Renderer("New", s.light.transform, 0);
+        TestWorld.Renderer("New", s.light.transform, 0);
         lv.EDScene = new GameObject("EDScene");
         lv.EDScene.transform.SetParent(game, false);
-        Renderer("Photo", lv.EDScene.transform);
+        TestWorld.Renderer("Photo", lv.EDScene.transform);
         lv.Resume = new GameObject("Resume");
         lv.approved = new GameObject("Approved");
         lv.megan = new GameObject("Megan").transform;
@@ -78,12 +68,12 @@ public class Level4Tests
             Transform socket = new GameObject("Socket" + (i + 1)).transform;
             socket.SetParent(scene.transform, false);
             socket.localPosition = new Vector3(i == 0 ? -3 : 3, 2, 0);
-            s.screws[i] = Renderer("Screw" + (i + 1), socket).transform;
+            s.screws[i] = TestWorld.Renderer("Screw" + (i + 1), socket).transform;
             Box(s.screws[i].gameObject);
-            Renderer("Arrow_4", s.screws[i]).gameObject.AddComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_4;
+            TestWorld.Renderer("Arrow_4", s.screws[i]).gameObject.AddComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_4;
         }
 
-        s.driver = Renderer("Lv4Tool1", scene.transform).gameObject;
+        s.driver = TestWorld.Renderer("Lv4Tool1", scene.transform).gameObject;
         s.driver.transform.localPosition = new Vector3(0, -8, 0);
         s.driver.AddComponent<BoxCollider2D>();
         LayerMask mask = new LayerMask();
@@ -98,8 +88,8 @@ public class Level4Tests
         Lv4Tool2 wires = new GameObject("Lv4Tool2").AddComponent<Lv4Tool2>();
         wires.transform.SetParent(scene.transform, false);
         wires.toolIndex = 2;
-        wires.board = Renderer("Board", scene.transform).transform;
-        Renderer("Wires", wires.board);
+        wires.board = TestWorld.Renderer("Board", scene.transform).transform;
+        TestWorld.Renderer("Wires", wires.board);
         Lv4Tool4 repair = new GameObject("Lv4Tool4").AddComponent<Lv4Tool4>();
         repair.transform.SetParent(scene.transform, false);
         repair.toolIndex = 4;
@@ -108,20 +98,15 @@ public class Level4Tests
 
     static void Prefabs()
     {
-        TestWorld.Button(TestWorld.Prefab("PrefacePanel").transform, "Preface_CloseBtn");
-        TestWorld.Button(TestWorld.Prefab("RewardPopPanel").transform, "CloseBtn");
+        TestWorld.LevelPanels();
         foreach (string name in new[] { "Lv4Tool2Panel", "Lv4Tool5Panel" })
         {
             Transform panel = TestWorld.Prefab(name).transform;
             TestWorld.Button(panel, "CloseBtn");
             TestWorld.Button(panel, "CompleteBtn");
         }
-        foreach (string key in new[] { "Lv4Tool1_1", "Lv4Too1_2" })
-        {
-            Sprite sp = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.one * 0.5f);
-            sp.name = key;
-            Resources.Add(key, sp);
-        }
+        TestWorld.Art("Lv4Tool1_1");
+        TestWorld.Art("Lv4Too1_2");
     }
 
     /// <summary>Drags the screwdriver so its tip reaches the screw, then lets the turn play out.</summary>
@@ -134,22 +119,10 @@ public class Level4Tests
     /// <summary>Taps a button of the open panel of that name, once the panel is there.</summary>
     static void PanelButton(string panel, string button)
     {
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find(panel) != null, 10));
+        TestWorld.WaitFor(panel, 10);
         EngineLoop.Run(0.5f);
         TestWorld.Click(GameObject.Find(panel).transform.Find(button).gameObject);
         EngineLoop.Run(1f);
-    }
-
-    /// <summary>The repair from the first ToolActionMsg(1): both screws out, the wires, both screws in.</summary>
-    static void Repair(Lv4Scene s)
-    {
-        EngineLoop.Run(1f);
-        Turn(s, s.screws[0]);
-        Turn(s, s.screws[1]);
-        PanelButton("Lv4Tool2Panel", "CompleteBtn");
-        EngineLoop.Run(1f);
-        Turn(s, s.screws[0]);
-        Turn(s, s.screws[1]);
     }
 
     static Lv4Scene Direct()
@@ -159,38 +132,6 @@ public class Level4Tests
         Lv4Scene s = Build();
         EngineLoop.Step();
         return s;
-    }
-
-    [Fact]
-    public void Screws_OutThroughDrags_Wires_BackIn_EachScrewSendsItsMission_Tool4CompletesRepair()
-    {
-        Lv4Scene s = Direct();
-        MsgCenter.Instance.SendToMsg(new ToolActionMsg(1));
-        EngineLoop.Run(1f);
-        Turn(s, s.screws[0]);
-        Assert.Equal(new[] { 1 }, s.probe.points);
-        Assert.Equal(10, s.screws[0].gameObject.layer);
-        Assert.Equal(0, s.screws[1].gameObject.layer);
-        Assert.Equal("Lv4Too1_2", s.driver.GetComponent<SpriteRenderer>().sprite.name);
-
-        Turn(s, s.screws[1]);
-        Assert.Equal(10, s.screws[1].gameObject.layer);
-        PanelButton("Lv4Tool2Panel", "CompleteBtn");
-        EngineLoop.Run(1f);
-        Assert.Equal(new[] { 1, 1, 2 }, s.probe.points);
-        Assert.Equal(1024, s.driver.GetComponent<SpriteDrag>().dropRayCastMask.value);
-
-        Turn(s, s.screws[0]);
-        Turn(s, s.screws[1]);
-        Assert.Equal(new[] { 1, 1, 2, 3, 3, 4 }, s.probe.points);
-        Assert.Equal(new[] { 1, 2, 3, 4 }, s.probe.ticks);
-        for (int i = 0; i < 2; i++)
-        {
-            Assert.Equal("Socket" + (i + 1), s.screws[i].parent.name);
-            Assert.Equal(Vector3.zero, s.screws[i].localPosition);
-            Assert.False(s.screws[i].Find("Arrow_4").gameObject.activeSelf);
-        }
-        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
@@ -236,31 +177,48 @@ public class Level4Tests
     public void Level4_FromLvStart_RepairLightPhotoReward_ToMap()
     {
         TestWorld.Boot();
-        LvManager.ResetLv();
         Prefabs();
         Lv4Scene s = null;
-        TestWorld.OnScene("Lv4Scene_STM0005", () => s = Build());
-        LoadScene.LoadSceneStart("Lv4Scene_STM0005", "LoadingPanel");
+        TestWorld.Load("Lv4Scene_STM0005", () => s = Build());
         Assert.True(EngineLoop.RunUntil(() => s != null && s.lv.camera.GetComponent<BoxCollider2D>().enabled, 10));
         Assert.False(s.lv.tool1Scene.activeSelf);
         TestWorld.Click(s.lv.camera.gameObject);
 
-        Repair(s);
+        // The repair: each screw out sends mission 1 and moves to layer 10, the wires panel mission 2,
+        // each screw back in its socket mission 3, then tool 4 completes it.
+        EngineLoop.Run(1f);
+        Turn(s, s.screws[0]);
+        Assert.Equal(new[] { 1 }, s.probe.points);
+        Assert.Equal(10, s.screws[0].gameObject.layer);
+        Assert.Equal(0, s.screws[1].gameObject.layer);
+        Assert.Equal("Lv4Too1_2", s.driver.GetComponent<SpriteRenderer>().sprite.name);
+        Turn(s, s.screws[1]);
+        Assert.Equal(10, s.screws[1].gameObject.layer);
+        PanelButton("Lv4Tool2Panel", "CompleteBtn");
+        EngineLoop.Run(1f);
+        Assert.Equal(new[] { 1, 1, 2 }, s.probe.points);
+        Assert.Equal(1024, s.driver.GetComponent<SpriteDrag>().dropRayCastMask.value);
+        Turn(s, s.screws[0]);
+        Turn(s, s.screws[1]);
+        Assert.Equal(new[] { 1, 1, 2, 3, 3, 4 }, s.probe.points);
         Assert.Equal(new[] { 1, 2, 3, 4 }, s.probe.ticks);
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal("Socket" + (i + 1), s.screws[i].parent.name);
+            Assert.Equal(Vector3.zero, s.screws[i].localPosition);
+            Assert.False(s.screws[i].Find("Arrow_4").gameObject.activeSelf);
+        }
         Assert.True(EngineLoop.RunUntil(() => s.light.GetComponent<BoxCollider2D>().enabled, 5));
         Assert.False(s.lv.tool1Scene.activeSelf);
         Assert.True(s.lv.camera_Step2.gameObject.activeSelf);
         TestWorld.Click(s.light);
         PanelButton("Lv4Tool5Panel", "CompleteBtn");
 
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("RewardPopPanel") != null, 30));
+        TestWorld.WaitFor("RewardPopPanel", 30);
         Assert.True(s.lv.EDScene.activeSelf);
         Assert.Equal(Vector3.one, s.lv.approved.transform.localScale);
         Assert.Equal(0f, s.lv.megan.localPosition.x);
-        PanelButton("RewardPopPanel", "CloseBtn");
-        Assert.True(EngineLoop.RunUntil(() => SceneManager.GetActiveScene().name == "MapScene", 5));
-        Assert.Equal(4, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        Assert.Equal(3, PlayerPrefs.GetInt("CurSceneIndex"));
+        TestWorld.RewardToMap(4);
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Level 5 (issue 13): the spray, the other four cleaning tools, and the level from LvStartMsg to the map.
+/// Level 5 (issue 13): the spray's rules, and the level from LvStartMsg through all five cleaning tools to the map.
 /// </summary>
 public class Level5Tests
 {
@@ -13,7 +13,6 @@ public class Level5Tests
     {
         public SceneControl_Lv5 level;
         public MissionProbe probe;
-        public AudioPlayer_EX audio;
         public GameObject spray, wipe, sponge, dryer, coffee;
         public GameObject[] dirt = new GameObject[3];
         public GameObject stain, hair, coffeeStain;
@@ -31,14 +30,6 @@ public class Level5Tests
         return go;
     }
 
-    static GameObject Tool<T>(Transform panel, string name, float y, int toolIndex) where T : ToolBase
-    {
-        GameObject go = TestWorld.UI(panel, name, typeof(Image), typeof(UGUIDrag));
-        go.transform.position = new Vector3(-8, y, 0);
-        go.AddComponent<T>().toolIndex = toolIndex;
-        return go;
-    }
-
     static Animator Actor(string name, Transform parent = null)
     {
         GameObject go = new GameObject(name);
@@ -51,7 +42,7 @@ public class Level5Tests
     {
         Lv5 s = new Lv5();
         TestWorld.MainCamera();
-        s.audio = TestWorld.Voices(0.3f, TestWorld.Clip("hair_dryer", 10));
+        TestWorld.Voices(0.3f, TestWorld.Clip("hair_dryer", 10));
         s.probe = new GameObject("Probe").AddComponent<MissionProbe>();
         s.level = new GameObject("Lv5").AddComponent<SceneControl_Lv5>();
         SceneControl_Lv5 l = s.level;
@@ -81,20 +72,20 @@ public class Level5Tests
         l.leftPanel = TestWorld.UI(TestWorld.Canvas(), "LeftPanel");
 
         Transform panel = l.leftPanel.transform;
-        s.spray = Tool<Lv5Tool1>(panel, "Spray", 3, 1);
+        s.spray = TestWorld.Tool<Lv5Tool1>(panel, "Spray", -8, 3, 1);
         s.spray.GetComponent<Lv5Tool1>().ps = s.spray.AddComponent<Particle2DUGUI>();
-        s.wipe = Tool<Lv5Tool2>(panel, "Wipe", 1.5f, 2);
-        s.sponge = Tool<ActionToolCharacter>(panel, "Sponge", 0, 3);
-        s.dryer = Tool<ActionToolCharacter>(panel, "Dryer", -1.5f, 4);
+        s.wipe = TestWorld.Tool<Lv5Tool2>(panel, "Wipe", -8, 1.5f, 2);
+        s.sponge = TestWorld.Tool<ActionToolCharacter>(panel, "Sponge", -8, 0, 3);
+        s.dryer = TestWorld.Tool<ActionToolCharacter>(panel, "Dryer", -8, -1.5f, 4);
         OnClickEvent dryerEvents = s.dryer.AddComponent<OnClickEvent>();
         dryerEvents.OnDragBegin.AddListener(l.Tool4DragBeginAudio);
         dryerEvents.OnDragEnd.AddListener(l.Tool4DragEndAudio);
-        s.coffee = Tool<Lv5Tool5>(panel, "CoffeeSpray", -3, 5);
+        s.coffee = TestWorld.Tool<Lv5Tool5>(panel, "CoffeeSpray", -8, -3, 5);
         s.coffee.GetComponent<Lv5Tool5>().ps = s.coffee.AddComponent<Particle2DUGUI>();
 
         ParticleSystem sparkle = new GameObject("Sparkle").AddComponent<ParticleSystem>();
         sparkle.gameObject.SetActive(false);
-        s.step2 = UnityEngine.Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        s.step2 = TestWorld.Art();
         Transform game = l.gameBg.transform;
         for (int i = 0; i < 3; i++)
         {
@@ -120,14 +111,11 @@ public class Level5Tests
     /// <summary>Presses the tool where it lies, drags it onto the target and holds it there, then lets go.</summary>
     static void DragTo(GameObject tool, GameObject target, float hold)
     {
-        PointerEventData e = TestWorld.Pointer(TestWorld.Screen(tool.transform.position));
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.beginDragHandler);
+        PointerEventData e = TestWorld.Press(tool, TestWorld.Screen(tool.transform.position));
         e.position = TestWorld.Screen(target.transform.position);
         ExecuteEvents.Execute(tool, e, ExecuteEvents.dragHandler);
         EngineLoop.Run(hold);
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.endDragHandler);
-        ExecuteEvents.Execute(tool, e, ExecuteEvents.pointerUpHandler);
+        TestWorld.Release(tool, e);
         EngineLoop.Step();
     }
 
@@ -181,13 +169,22 @@ public class Level5Tests
     }
 
     [Fact]
-    public void WipeStainDryerAndCoffee_EachSendsItsMission()
+    public void Level5_FromLvStartToMap_SavesProgress()
     {
-        Lv5 s = BuildNow();
+        TestWorld.Boot();
+        TestWorld.LevelPanels();
+        PlayerPrefs.SetInt("ProgressSceneIndex", 4);
+        Lv5 s = null;
+
+        TestWorld.Load("Lv5Scene_STM0005", () => s = Build());
+
+        // The opening ends when the game begins: the cup went with Megan and the opening background is gone.
+        Assert.True(EngineLoop.RunUntil(() => s != null && s.level.opBg == null, 120));
+        Assert.Equal(s.level.megan.transform, s.level.coffice.transform.parent);
+        Assert.True(s.level.leftPanel.activeSelf);
+
         Vector3 coffeeHome = s.coffee.transform.position;
-
         PlayGame(s);
-
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, s.probe.ticks);
         foreach (GameObject dirt in s.dirt)
         {
@@ -198,48 +195,17 @@ public class Level5Tests
         Assert.Equal(0, s.stain.GetComponent<SpriteRenderer>().color.a);
         Assert.True(s.hair.GetComponent<Lv5Tool4Character>().step3.activeSelf);
         // The dryer's sound began with the press and stopped on release, well before its 10 s end.
-        AudioSource dryerSound = Array.Find(s.audio.GetComponentsInChildren<AudioSource>(), a => a.clip != null && a.clip.name == "hair_dryer");
-        Assert.NotNull(dryerSound);
-        Assert.False(dryerSound.isPlaying);
+        Assert.False(TestWorld.Source("hair_dryer").isPlaying);
         Assert.False(s.coffeeStain.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(coffeeHome, s.coffee.transform.position);
         Assert.False(s.coffee.GetComponent<Image>().raycastTarget);
-        Assert.Empty(EngineLoop.Errors);
-    }
 
-    [Fact]
-    public void Level5_FromLvStartToMap_SavesProgress()
-    {
-        TestWorld.Boot();
-        TestWorld.LevelPanels();
-        PlayerPrefs.SetInt("ProgressSceneIndex", 4);
-        Lv5 s = null;
-        bool map = false;
-        TestWorld.OnScene("Lv5Scene_STM0005", () => s = Build());
-        TestWorld.OnScene("MapScene", () => map = true);
-
-        LoadScene.LoadSceneStart("Lv5Scene_STM0005", "LoadingPanel", 0);
-
-        // The opening ends when the game begins: the cup went with Megan and the opening background is gone.
-        Assert.True(EngineLoop.RunUntil(() => s != null && s.level.opBg == null, 120));
-        Assert.Equal(s.level.megan.transform, s.level.coffice.transform.parent);
-        Assert.True(s.level.leftPanel.activeSelf);
-
-        PlayGame(s);
-        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, s.probe.ticks);
-
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("RewardPopPanel") != null, 120));
+        TestWorld.WaitFor("RewardPopPanel", 120);
         Assert.True(s.level.EDBG_3.gameObject.activeSelf);
         Assert.Equal(0, s.level.EdActionMate_Step1[0].GetColor("_Color").a, 3);
         Assert.Equal(1, s.level.EdActionMate_Step2[0].GetColor("_Color").a, 3);
-        Assert.False(map);
-
-        EngineLoop.Run(0.5f);
-        TestWorld.Click(GameObject.Find("RewardPopPanel").transform.Find("CloseBtn").gameObject);
-        Assert.True(EngineLoop.RunUntil(() => map, 5));
-
-        Assert.Equal(5, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        Assert.Equal(4, PlayerPrefs.GetInt("CurSceneIndex"));
+        Assert.Equal("Lv5Scene_STM0005", TestWorld.Scene());
+        TestWorld.RewardToMap(5);
         // Leaving the level gives the shared ending materials back their starting alpha.
         Assert.Equal(1, s.level.EdActionMate_Step1[0].GetColor("_Color").a);
         Assert.Empty(EngineLoop.Errors);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,11 +9,6 @@ using Xunit;
 public class Level67Tests
 {
     SceneControl_Lv6 lv6;
-
-    static bool OnMap()
-    {
-        return SceneManager.GetActiveScene().name == "MapScene";
-    }
 
     void BuildLv6()
     {
@@ -41,12 +35,10 @@ public class Level67Tests
         EngineLoop.Run(0.5f);
         Assert.NotEqual(0f, lv6.Phone.localEulerAngles.z);
         TestWorld.Click(lv6.Phone.gameObject);
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("RewardPopPanel") != null, 120));
+        TestWorld.WaitFor("RewardPopPanel", 120);
         Assert.False(lv6.Phone.GetComponent<ShakeEffect>().isActing);
         Assert.Equal(19, lv6.Megan.GetInteger("State"));
-        EngineLoop.Run(0.5f);
-        TestWorld.Click(GameObject.Find("RewardPopPanel").transform.Find("CloseBtn").gameObject);
-        Assert.True(EngineLoop.RunUntil(OnMap, 5));
+        TestWorld.RewardToMap(6);
     }
 
     [Fact]
@@ -54,25 +46,18 @@ public class Level67Tests
     {
         TestWorld.Boot();
         TestWorld.LevelPanels();
-        GameObject store = TestWorld.Prefab("MiniStorePanel");
-        TestWorld.Button(store.transform, "CloseBtn");
-        TestWorld.Button(store.transform, "FreeBtn");
-        TestWorld.Prefab("Particle/IconParticle", typeof(Particle2DUGUI));
+        TestWorld.StorePanels();
         PlayerPrefs.SetInt("ProgressSceneIndex", 5);
-        TestWorld.OnScene("Lv6Scene_STM0005", BuildLv6);
-
-        LoadScene.LoadSceneStart("Lv6Scene_STM0005", "LoadingPanel");
+        TestWorld.Load("Lv6Scene_STM0005", BuildLv6);
 
         // The lock holds the level until the player watches the ad its store offers.
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("MiniStorePanel") != null, 10));
+        GameObject store = TestWorld.WaitFor("MiniStorePanel", 10);
         EngineLoop.Run(0.5f);
         Assert.False(lv6.Phone.GetComponent<ShakeEffect>().isActing);
         PluginManager.TestOnlyNetAvailable = PluginManager.TestOnlyRewardAdReady = true;
-        TestWorld.Click(GameObject.Find("MiniStorePanel").transform.Find("FreeBtn").gameObject);
+        TestWorld.Click(store.transform.Find("FreeBtn").gameObject);
         Assert.True(PluginManager.Instance.TestOnlyFinishRewardAd());
         PlayCall();
-        Assert.Equal(6, PlayerPrefs.GetInt("ProgressSceneIndex"));
-        Assert.Equal(5, PlayerPrefs.GetInt("CurSceneIndex"));
 
         // From the map again: the opened lock removes itself at start and the level still runs.
         lv6 = null;
@@ -89,7 +74,7 @@ public class Level67Tests
         PlayerPrefs.SetInt("ProgressSceneIndex", 6);
         Text text = null;
         Image black = null;
-        TestWorld.OnScene("Lv7Scene_STM0005", () =>
+        TestWorld.Load("Lv7Scene_STM0005", () =>
         {
             TestWorld.MainCamera();
             TestWorld.Voices(1f);
@@ -102,14 +87,12 @@ public class Level67Tests
             lv7.black = black;
         });
 
-        LoadScene.LoadSceneStart("Lv7Scene_STM0005", "LoadingPanel");
-
         List<string> seen = new List<string>();
         Assert.True(EngineLoop.RunUntil(() =>
         {
             if (text != null && (seen.Count == 0 || seen[seen.Count - 1] != text.text))
                 seen.Add(text.text);
-            return OnMap();
+            return TestWorld.Scene() == "MapScene";
         }, 60));
 
         // Each line grew letter by letter, and only lines 66, 67, 68, 72 and 73 were typed.

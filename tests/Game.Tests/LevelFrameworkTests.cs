@@ -56,11 +56,6 @@ public class LevelFrameworkTests
         done();
     }
 
-    static Vector2 Screen(float x, float y)
-    {
-        return TestWorld.Screen(new Vector3(x, y, 0));
-    }
-
     [Fact]
     public void LvInitThenLvStart_RunTheCharactersHooksAndStartTheLevel()
     {
@@ -151,18 +146,17 @@ public class LevelFrameworkTests
         TestWorld.MainCamera();
         List<string> got = new List<string>();
         MsgListener.Listen(m => got.Add(m.msgID + " " + ((TiggerCharacterMsgBase)m).name), 15012, 15013, 15014);
-        GameObject tool = TestWorld.UI(TestWorld.Canvas(), "Tool", typeof(Image), typeof(UGUIDrag), typeof(ToolBase));
-        tool.transform.position = new Vector3(-4, 0, 0);
-        ProbeTarget target = Target("Target", new Vector3(0, 0, 0));
-        ProbeTarget other = Target("Other", new Vector3(0, 3, 0));
+        GameObject tool = TestWorld.Tool<ToolBase>(TestWorld.Canvas(), "Tool", -4, 0);
+        ProbeTarget target = TestWorld.Box("Target", 0, 0, 2, 2).AddComponent<ProbeTarget>();
+        ProbeTarget other = TestWorld.Box("Other", 0, 3, 2, 2).AddComponent<ProbeTarget>();
         EngineLoop.Step();
 
         // Across the target and off it, released over nothing; the tool flies back.
-        TestWorld.Drag(tool, Screen(-4, 0), Screen(4, 0));
+        TestWorld.Drag(tool, TestWorld.Screen(-4, 0), TestWorld.Screen(4, 0));
         EngineLoop.Run(0.5f);
         Assert.Equal(new Vector3(-4, 0, 0), tool.transform.position);
         // Onto the target and released there.
-        TestWorld.Drag(tool, Screen(-4, 0), Screen(0, 0));
+        TestWorld.Drag(tool, TestWorld.Screen(-4, 0), TestWorld.Screen(0, 0));
 
         List<string> seq = got.Where((s, i) => i == 0 || s != got[i - 1]).ToList();
         Assert.Equal(new[] { "15012 Target", "15013 ", "15012 Target", "15014 Target" }, seq);
@@ -172,56 +166,24 @@ public class LevelFrameworkTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    static ProbeTarget Target(string name, Vector3 pos)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = pos;
-        go.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
-        return go.AddComponent<ProbeTarget>();
-    }
-
     [Fact]
     public void ToolActionMsg_ReachesOnlyTheToolWithThatIndex()
     {
         TestWorld.Boot();
         TestWorld.MainCamera();
-        GameObject comb6 = TestWorld.UI(TestWorld.Canvas(), "Comb6", typeof(Image), typeof(UGUIDrag), typeof(Lv1Tool1));
-        GameObject comb7 = TestWorld.UI(TestWorld.Canvas(), "Comb7", typeof(Image), typeof(UGUIDrag), typeof(Lv1Tool1));
-        comb6.GetComponent<Lv1Tool1>().toolIndex = 6;
-        comb7.GetComponent<Lv1Tool1>().toolIndex = 7;
+        GameObject comb6 = TestWorld.Tool<Lv1Tool1>(TestWorld.Canvas(), "Comb6", 0, 0, 6);
+        GameObject comb7 = TestWorld.Tool<Lv1Tool1>(TestWorld.Canvas(), "Comb7", 0, 0, 7);
         EngineLoop.Step();
-        PointerEventData e = TestWorld.Pointer(Screen(0, 0));
-        ExecuteEvents.Execute(comb6, e, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(comb6, e, ExecuteEvents.beginDragHandler);
+        PointerEventData e = TestWorld.Press(comb6, TestWorld.Screen(0, 0));
 
         Send(new ToolActionMsg(6));
         // The comb's action ended its drag: it no longer follows the pointer.
-        e.position = Screen(3, 3);
+        e.position = TestWorld.Screen(3, 3);
         ExecuteEvents.Execute(comb6, e, ExecuteEvents.dragHandler);
 
         Assert.Equal(Vector3.zero, comb6.transform.position);
         Assert.False(comb6.GetComponent<Image>().raycastTarget);
         Assert.True(comb7.GetComponent<Image>().raycastTarget);
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void ArrowCharacter_ShowsAndHidesOnTheMessagesWithItsTag()
-    {
-        TestWorld.Boot();
-        GameObject arrow1 = new GameObject("Arrow1", typeof(SpriteRenderer));
-        GameObject arrow2 = new GameObject("Arrow2", typeof(SpriteRenderer));
-        arrow1.AddComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_1;
-        arrow2.AddComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_2;
-        EngineLoop.Step();
-
-        Send(new ArrowCharacter_ShowMsg(ArrowCharacterTag.ArrowCharacterTag_1));
-        Assert.True(arrow1.transform.Find("_arrow").gameObject.activeSelf);
-        Assert.False(arrow1.GetComponent<SpriteRenderer>().enabled);
-        Assert.Null(arrow2.transform.Find("_arrow"));
-
-        Send(new ArrowCharacter_HideMsg(ArrowCharacterTag.ArrowCharacterTag_1));
-        Assert.False(arrow1.transform.Find("_arrow").gameObject.activeSelf);
         Assert.Empty(EngineLoop.Errors);
     }
 }

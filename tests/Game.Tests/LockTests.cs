@@ -6,34 +6,14 @@ using Xunit;
 // Issue 7: purchase bits (LockManager, the VideoLock family, ShopBtnAction), the 24-hour ad unlock, the store panels.
 public class LockTests
 {
-    // The host's store prefabs: StorePanel with one "Buy<item>" button a StorePanelState; MiniStorePanel.
-    internal static void StorePrefab()
-    {
-        GameObject go = TestWorld.Prefab("StorePanel");
-        TestWorld.Button(go.transform, "CloseBtn");
-        foreach (StorePanelState s in Enum.GetValues(typeof(StorePanelState)))
-            TestWorld.Button(go.transform, "Buy" + s);
-    }
-
-    internal static void MiniStorePrefab()
-    {
-        GameObject go = TestWorld.Prefab("MiniStorePanel");
-        TestWorld.Button(go.transform, "FreeBtn");
-        TestWorld.Button(go.transform, "StoreBtn");
-        TestWorld.Button(go.transform, "CloseBtn");
-    }
-
-    // Fresh world with the prefabs the locks open or instantiate.
     static void Boot()
     {
         TestWorld.Boot();
-        StorePrefab();
-        MiniStorePrefab();
-        TestWorld.Prefab("Particle/IconParticle", typeof(Particle2DUGUI));
+        TestWorld.StorePanels();
     }
 
     // A lock object as scenes carry it: an Image with an "Item" child; opened is set by its onUnlock.
-    internal static T MakeLock<T>(Transform parent, string lockID, Action opened) where T : VideoLock
+    static T MakeLock<T>(Transform parent, string lockID, Action opened) where T : VideoLock
     {
         GameObject go = TestWorld.UI(parent, typeof(T).Name, typeof(Image));
         TestWorld.UI(go.transform, "Item", typeof(Image));

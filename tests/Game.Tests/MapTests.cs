@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -64,8 +63,7 @@ public class MapTests
 
     void Load(bool debug = false)
     {
-        TestWorld.OnScene("MapScene", () => BuildMap(debug));
-        LoadScene.LoadSceneStart("MapScene", "LoadingPanel");
+        TestWorld.Load("MapScene", () => BuildMap(debug));
         EngineLoop.Run(0.1f);
     }
 
@@ -73,7 +71,6 @@ public class MapTests
     void Open(int cur, int progress)
     {
         TestWorld.Boot();
-        LvManager.ResetLv();
         LvManager.LvComplete(cur, progress);
         Load();
     }
@@ -86,11 +83,6 @@ public class MapTests
     bool Interactable(int i)
     {
         return btns[i].GetComponent<Button>().interactable;
-    }
-
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
     }
 
     [Fact]
@@ -138,8 +130,8 @@ public class MapTests
         Assert.False(bg.enabled);
 
         Assert.True(EngineLoop.RunUntil(() => Mathf.Abs(cam.orthographicSize - 2.7f) < 0.01f, 1.1f));
-        Assert.Equal("MapScene", Scene());
-        Assert.True(EngineLoop.RunUntil(() => Scene() == "Lv3Scene_STM0005", 1.5f));
+        Assert.Equal("MapScene", TestWorld.Scene());
+        Assert.True(EngineLoop.RunUntil(() => TestWorld.Scene() == "Lv3Scene_STM0005", 1.5f));
         Assert.Equal(2, PlayerPrefs.GetInt("CurSceneIndex"));
         Assert.Empty(EngineLoop.Errors);
     }
@@ -158,8 +150,8 @@ public class MapTests
         TestWorld.Click(btns[1].gameObject);
         EngineLoop.Run(0.3f);
         TestWorld.Click(btns[3].gameObject);
-        Assert.True(EngineLoop.RunUntil(() => Scene() != "MapScene", 5f));
-        Assert.Equal("Lv1Scene_STM0005", Scene());
+        Assert.True(EngineLoop.RunUntil(() => TestWorld.Scene() != "MapScene", 5f));
+        Assert.Equal("Lv1Scene_STM0005", TestWorld.Scene());
         Assert.Equal(0, PlayerPrefs.GetInt("CurSceneIndex"));
         Assert.Empty(EngineLoop.Errors);
     }
@@ -168,7 +160,6 @@ public class MapTests
     public void ProgressOnlyRises_NewLvOnlyWhenRaised_DebugModeResetsBothKeys()
     {
         TestWorld.Boot();
-        LvManager.ResetLv();
         LvManager.LvComplete(2, 3);
         Assert.Equal(3, PlayerPrefs.GetInt("ProgressSceneIndex"));
         Assert.Equal(2, PlayerPrefs.GetInt("CurSceneIndex"));
@@ -192,7 +183,7 @@ public class MapTests
     {
         Open(0, 0);
         TestWorld.Prefab("RateUsPanel_Why");
-        LockTests.StorePrefab();
+        TestWorld.StorePanels();
 
         TestWorld.Click(menu.Find("RateBtn").gameObject);
         TestWorld.Click(GameObject.Find("Map_Shop"));
@@ -202,7 +193,7 @@ public class MapTests
 
         TestWorld.Click(menu.Find("HomeBtn").gameObject);
         EngineLoop.Run(0.1f);
-        Assert.Equal("HomeScene", Scene());
+        Assert.Equal("HomeScene", TestWorld.Scene());
         Assert.Empty(EngineLoop.Errors);
     }
 }

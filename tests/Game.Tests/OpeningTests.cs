@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -53,9 +52,8 @@ public class OpeningTests
     {
         TestWorld.Boot();
         TestWorld.LevelPanels();
-        Resources.Add("g1", Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero));
-        TestWorld.OnScene("OpeningScene", BuildOpening);
-        LoadScene.LoadSceneStart("OpeningScene", "LoadingPanel");
+        TestWorld.Art("g1");
+        TestWorld.Load("OpeningScene", BuildOpening);
     }
 
     /// <summary>Records subtitles, voices, the skip button and the backgrounds; true once MapScene is up.</summary>
@@ -82,7 +80,7 @@ public class OpeningTests
                 bgEnd[i] = bgs[i].color;
             bg3EndX = bgs[2].transform.localPosition.x;
         }
-        return SceneManager.GetActiveScene().name == "MapScene";
+        return TestWorld.Scene() == "MapScene";
     }
 
     void AssertBackgroundsEndAsWithoutSkip()
@@ -140,8 +138,7 @@ public class OpeningTests
         Text text = panel.transform.Find("Text").GetComponent<Text>();
         Image icon = panel.transform.Find("IconFrame/Icon").GetComponent<Image>();
         Image name = panel.transform.Find("NameIcon").GetComponent<Image>();
-        Sprite face = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        Sprite plate = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        Sprite face = TestWorld.Art(), plate = TestWorld.Art();
 
         MsgCenter.Instance.SendToMsg(new TalkPanel_SayMsg("First line.", 1f, face, plate));
         EngineLoop.Run(0.5f);

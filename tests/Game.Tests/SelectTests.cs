@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,8 +12,7 @@ public class SelectTests
     void BuildSelect()
     {
         TestWorld.Boot();
-        LockTests.StorePrefab();
-        LockTests.MiniStorePrefab();
+        TestWorld.StorePanels();
         GameObject check = TestWorld.Prefab("SelectCheckPanel");
         TestWorld.Button(check.transform, "ConfirmBtn");
         TestWorld.Button(check.transform, "CancelBtn");
@@ -40,11 +38,6 @@ public class SelectTests
         return TestWorld.Canvas().Find(layer + "/" + panel);
     }
 
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
-    }
-
     [Fact]
     public void HeadSavesCharacterAndAsks_CancelStays_ConfirmLoadsLv0Scene()
     {
@@ -57,12 +50,12 @@ public class SelectTests
         TestWorld.Click(Layer("Front", "SelectCheckPanel/CancelBtn").gameObject);
         EngineLoop.Run(1f);
         Assert.Null(Layer("Front", "SelectCheckPanel"));
-        Assert.Equal("", Scene());
+        Assert.Equal("", TestWorld.Scene());
 
         TestWorld.Click(select.Find("CharacterHead_2").gameObject);
         EngineLoop.Step();
         TestWorld.Click(Layer("Front", "SelectCheckPanel/ConfirmBtn").gameObject);
-        Assert.True(EngineLoop.RunUntil(() => Scene() == "Lv0Scene", 1f));
+        Assert.True(EngineLoop.RunUntil(() => TestWorld.Scene() == "Lv0Scene", 1f));
         Assert.Equal(2, GlobalData.GetInt("CharacterIndex"));
         Assert.Empty(EngineLoop.Errors);
     }
@@ -79,8 +72,8 @@ public class SelectTests
 
         TestWorld.Click(btns.Find("HomeBtn").gameObject);
         EngineLoop.Run(0.3f);
-        Assert.Equal("", Scene());
-        Assert.True(EngineLoop.RunUntil(() => Scene() == "HomeScene", 0.3f));
+        Assert.Equal("", TestWorld.Scene());
+        Assert.True(EngineLoop.RunUntil(() => TestWorld.Scene() == "HomeScene", 0.3f));
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -89,41 +82,33 @@ public class SelectTests
     {
         TestWorld.Boot();
         GlobalData.SetInt("AudioOpen", 1);
-        AudioClip[] effects = new AudioClip[52];
-        for (int i = 0; i < effects.Length; i++)
-            effects[i] = TestWorld.Clip("e" + (i + 1), 3f);
-        AudioPlayer audio = new GameObject("AudioPlayer").AddComponent<AudioPlayer>();
-        audio.EffectClips = effects;
+        TestWorld.NumberPlayer(52, 3f);
         Sprite[] cards = new Sprite[3];
         for (int i = 0; i < 3; i += 2)
-        {
-            cards[i] = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-            Resources.Add(i.ToString(), cards[i]);
-        }
+            cards[i] = TestWorld.Art(i.ToString());
         GameObject prefab = TestWorld.Prefab("StoryCardPanel");
         TestWorld.UI(prefab.transform, "Card", typeof(Image));
         TestWorld.Button(prefab.transform, "CloseBtn");
         GameObject gff = TestWorld.Button(prefab.transform, "GFFBtn");
         TestWorld.Button(prefab.transform, "ContinueBtn");
         TestWorld.UI(gff.transform, "Lock", typeof(Image)).AddComponent<CharacterVideoLock>().lockID = "Card";
-        System.Func<string, AudioSource> voice = (clip) => System.Array.Find(audio.GetComponentsInChildren<AudioSource>(), a => a.clip != null && a.clip.name == clip);
 
         GlobalData.SetInt("CharacterIndex", 0);
         StoryCardPanel card = PanelBase.OpenPanel<StoryCardPanel>("StoryCardPanel", PanelLayer.Normal);
         EngineLoop.Run(1.2f);
         Assert.Same(cards[0], card.transform.Find("Card").GetComponent<Image>().sprite);
-        Assert.True(voice("e47").isPlaying);
+        Assert.True(TestWorld.Source("fx47").isPlaying);
         Assert.True(card.transform.Find("ContinueBtn").gameObject.activeSelf);
         Assert.False(card.transform.Find("GFFBtn").gameObject.activeSelf);
         TestWorld.Click(card.transform.Find("CloseBtn").gameObject);
-        Assert.False(voice("e47").isPlaying);
+        Assert.False(TestWorld.Source("fx47").isPlaying);
         Assert.True(EngineLoop.RunUntil(() => card == null, 1f));
 
         GlobalData.SetInt("CharacterIndex", 2);
         card = PanelBase.OpenPanel<StoryCardPanel>("StoryCardPanel", PanelLayer.Normal);
         EngineLoop.Run(1.2f);
         Assert.Same(cards[2], card.transform.Find("Card").GetComponent<Image>().sprite);
-        Assert.True(voice("e49").isPlaying);
+        Assert.True(TestWorld.Source("fx49").isPlaying);
         GameObject cont = card.transform.Find("ContinueBtn").gameObject;
         Assert.False(cont.activeSelf);
 
@@ -131,7 +116,7 @@ public class SelectTests
         Assert.True(cont.activeSelf);
         Assert.False(card.transform.Find("GFFBtn").gameObject.activeSelf);
         TestWorld.Click(cont);
-        Assert.True(EngineLoop.RunUntil(() => Scene() == "Lv0Scene", 1f));
+        Assert.True(EngineLoop.RunUntil(() => TestWorld.Scene() == "Lv0Scene", 1f));
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -14,10 +15,11 @@ using Xunit;
 /// </summary>
 public static class TestWorld
 {
-    /// <summary>Fresh world; the launch scene's hub object boots every manager.</summary>
+    /// <summary>Fresh world and level progress; the launch scene's hub object boots every manager.</summary>
     public static MsgCenter Boot()
     {
         EngineLoop.Reset();
+        LvManager.ResetLv();
         return new GameObject("MsgCenter").AddComponent<MsgCenter>();
     }
 
@@ -29,6 +31,13 @@ public static class TestWorld
             if (scene.name == sceneName)
                 build();
         };
+    }
+
+    /// <summary>Loads the scene through LoadScene, as the game does; build makes its objects as it loads.</summary>
+    public static void Load(string sceneName, Action build)
+    {
+        OnScene(sceneName, build);
+        LoadScene.LoadSceneStart(sceneName, "LoadingPanel");
     }
 
     public static Camera MainCamera()
@@ -62,6 +71,15 @@ public static class TestWorld
         foreach (Type t in widgets)
             go.AddComponent(t);
         go.AddComponent<UIBehaivour>();
+        return go;
+    }
+
+    /// <summary>A UI tool at (x, y): an Image the player drags (UGUIDrag) with its ToolBase T.</summary>
+    public static GameObject Tool<T>(Transform parent, string name, float x, float y, int toolIndex = 0) where T : ToolBase
+    {
+        GameObject go = UI(parent, name, typeof(Image), typeof(UGUIDrag));
+        go.transform.position = new Vector3(x, y, 0);
+        go.AddComponent<T>().toolIndex = toolIndex;
         return go;
     }
 
@@ -99,12 +117,25 @@ public static class TestWorld
         ExecuteEvents.Execute(go, e, ExecuteEvents.pointerClickHandler);
     }
 
+    /// <summary>Pointer down and drag begin on go at a screen point; the event goes on to drag and Release.</summary>
+    public static PointerEventData Press(GameObject go, Vector2 screenPos)
+    {
+        PointerEventData e = Pointer(screenPos);
+        ExecuteEvents.Execute(go, e, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(go, e, ExecuteEvents.beginDragHandler);
+        return e;
+    }
+
+    public static void Release(GameObject go, PointerEventData e)
+    {
+        ExecuteEvents.Execute(go, e, ExecuteEvents.endDragHandler);
+        ExecuteEvents.Execute(go, e, ExecuteEvents.pointerUpHandler);
+    }
+
     /// <summary>Presses go at from and drags it to to (screen points) over steps frames, then releases.</summary>
     public static void Drag(GameObject go, Vector2 from, Vector2 to, int steps = 10)
     {
-        PointerEventData e = Pointer(from);
-        ExecuteEvents.Execute(go, e, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(go, e, ExecuteEvents.beginDragHandler);
+        PointerEventData e = Press(go, from);
         EngineLoop.Step();
         Vector2 last = from;
         for (int i = 1; i <= steps; i++)
@@ -116,8 +147,7 @@ public static class TestWorld
             ExecuteEvents.Execute(go, e, ExecuteEvents.dragHandler);
             EngineLoop.Step();
         }
-        ExecuteEvents.Execute(go, e, ExecuteEvents.endDragHandler);
-        ExecuteEvents.Execute(go, e, ExecuteEvents.pointerUpHandler);
+        Release(go, e);
         EngineLoop.Step();
     }
 
@@ -125,6 +155,77 @@ public static class TestWorld
     public static Vector2 Screen(Vector3 world)
     {
         return Camera.main.WorldToScreenPoint(world);
+    }
+
+    public static Vector2 Screen(float x, float y)
+    {
+        return Screen(new Vector3(x, y, 0));
+    }
+
+    public static string Scene()
+    {
+        return SceneManager.GetActiveScene().name;
+    }
+
+    /// <summary>A 4 x 4 sprite; given a key, named so and registered for Resources.Load(key).</summary>
+    public static Sprite Art(string key = null)
+    {
+        Sprite sp = UnityEngine.Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+        if (key != null)
+        {
+            sp.name = key;
+            Resources.Add(key, sp);
+        }
+        return sp;
+    }
+
+    /// <summary>A world object at (x, y) with a w x h BoxCollider2D.</summary>
+    public static GameObject Box(string name, float x, float y, float w = 1, float h = 1)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3(x, y, 0);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+        return go;
+    }
+
+    public static SpriteRenderer Renderer(string name, Transform parent, float alpha = 1)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
+        sr.color = new Color(1, 1, 1, alpha);
+        return sr;
+    }
+
+    /// <summary>Runs until the object at path is there (at most max seconds) and returns it.</summary>
+    public static GameObject WaitFor(string path, float max)
+    {
+        GameObject go = null;
+        Assert.True(EngineLoop.RunUntil(() => (go = GameObject.Find(path)) != null, max));
+        return go;
+    }
+
+    /// <summary>Closes a level's reward panel, waits for the map, checks level n's progress was saved.</summary>
+    public static void RewardToMap(int n)
+    {
+        EngineLoop.Run(0.5f);
+        Click(GameObject.Find("RewardPopPanel").transform.Find("CloseBtn").gameObject);
+        Assert.True(EngineLoop.RunUntil(() => Scene() == "MapScene", 5));
+        Assert.Equal(n, PlayerPrefs.GetInt("ProgressSceneIndex"));
+        Assert.Equal(n - 1, PlayerPrefs.GetInt("CurSceneIndex"));
+    }
+
+    /// <summary>The store prefabs: StorePanel with a "Buy<item>" button a StorePanelState, MiniStorePanel, the unlock particle.</summary>
+    public static void StorePanels()
+    {
+        GameObject store = Prefab("StorePanel");
+        Button(store.transform, "CloseBtn");
+        foreach (StorePanelState s in Enum.GetValues(typeof(StorePanelState)))
+            Button(store.transform, "Buy" + s);
+        GameObject mini = Prefab("MiniStorePanel");
+        foreach (string name in new[] { "FreeBtn", "StoreBtn", "CloseBtn" })
+            Button(mini.transform, name);
+        Prefab("Particle/IconParticle", typeof(Particle2DUGUI));
     }
 
     /// <summary>The levels' panel prefabs: preface, talk and think subtitles, reward.</summary>
@@ -139,6 +240,24 @@ public static class TestWorld
             UI(panel, "NameIcon", typeof(Image));
         }
         Button(Prefab("RewardPopPanel").transform, "CloseBtn");
+    }
+
+    /// <summary>A scene's number player with effect clips "fx1".. of the given length, and the BGM clips.</summary>
+    public static AudioPlayer NumberPlayer(int effects, float seconds, params AudioClip[] bgm)
+    {
+        AudioPlayer player = new GameObject("Audio").AddComponent<AudioPlayer>();
+        player.EffectClips = new AudioClip[effects];
+        for (int i = 0; i < effects; i++)
+            player.EffectClips[i] = Clip("fx" + (i + 1), seconds);
+        player.BGMClips = bgm;
+        return player;
+    }
+
+    /// <summary>A live AudioSource holding the clip of that name, a playing one first.</summary>
+    public static AudioSource Source(string clip)
+    {
+        return Resources.FindObjectsOfTypeAll(typeof(AudioSource)).Cast<AudioSource>()
+            .Where(s => s.clip != null && s.clip.name == clip).OrderBy(s => !s.isPlaying).FirstOrDefault();
     }
 
     /// <summary>A scene's name-based player with the dialogue voices "Line_1".."Line_73" and the given clips.</summary>
