@@ -15,12 +15,12 @@ public class Lv4Tool2Panel : PopPanelBase
             onComplete = initParams[2] as UnityAction;
     }
 
-    void Start()
+    protected void Start()
     {
         ListenButton("CompleteBtn", OnCompleteClick);
     }
 
-    void OnCompleteClick()
+    protected virtual void OnCompleteClick()
     {
         Close();
         if (onComplete != null)

@@ -1,31 +1,18 @@
-using UnityEngine.Events;
-
 /// <summary>
 /// Lv4 light puzzle. initParams: [1] close callback (lets the light be tapped again), run when "CloseBtn" closes it;
 /// [2] completion, run by "CompleteBtn", which closes the panel without the close callback: a fixed light is not reopened.
 /// </summary>
-public class Lv4Tool5Panel : PopPanelBase
+public class Lv4Tool5Panel : Lv4Tool2Panel
 {
-    UnityAction onComplete;
-
-    protected override void OnInit(params object[] initParams)
+    protected new void Start()
     {
-        base.OnInit(initParams);
-        if (initParams.Length > 2)
-            onComplete = initParams[2] as UnityAction;
-    }
-
-    void Start()
-    {
+        base.Start();
         ListenButton("CloseBtn", Close);
-        ListenButton("CompleteBtn", OnCompleteClick);
     }
 
-    void OnCompleteClick()
+    protected override void OnCompleteClick()
     {
         closeCallBack = null;
-        Close();
-        if (onComplete != null)
-            onComplete();
+        base.OnCompleteClick();
     }
 }
