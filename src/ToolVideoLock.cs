@@ -67,7 +67,7 @@ public class ToolVideoLock : VideoLock
                     btn = this.GetAndAddComponent<Button>();
                 }
                 // The button's own handlers are kept aside and a fresh event put in their place,
-                // so a tap only opens the store until SetUnLock restores them.
+                // so a tap only opens the store until SetUnLock or a purchase restores them.
                 srcFunc = btn.onClick;
                 btn.onClick = new Button.ButtonClickedEvent();
                 btn.onClick.RemoveAllListeners();
@@ -139,6 +139,7 @@ public class ToolVideoLock : VideoLock
         if (((int)lockType & state) != 0)
         {
             Debug.Log("!!!!!!!!!!!!!Tool UnLock!!!!!!!!!!!!");
+            if (mainTool_Btn != null && srcFunc != null) mainTool_Btn.GetComponent<Button>().onClick = srcFunc;
             onUnlock.Invoke();
             Destroy(gameObject);
         }

@@ -125,6 +125,10 @@ public class LockTests
         EngineLoop.Run(0.5f);
         Assert.Null(Tips("StorePanel"));
         Assert.Null(Tips("MiniStorePanel"));
+        // The bought tool's button has its own handlers back.
+        TestWorld.Click(tool);
+        Assert.Equal(1, toolClicks);
+        Assert.Null(Tips("MiniStorePanel"));
         Assert.Empty(EngineLoop.Errors);
     }
 
