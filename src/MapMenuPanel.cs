@@ -24,10 +24,12 @@ public class MapMenuPanel : PanelBase {
     {
         rateBtn = GetUIBehaivorByName("RateBtn");
         homeBtn = GetUIBehaivorByName("HomeBtn");
+        menuBtn = GetUIBehaivorByName("MenuBtn");
         secondMenuBtns = GetUIBehaivorByName("Btns");
 
         rateBtn.AddButtonListener(OnRateBtnClick);
         homeBtn.AddButtonListener(OnHomeBtnClick);
+        menuBtn.AddButtonListener(OnMenuBtnClick);
         // menuAction holds the next toggle action. It is null while a slide is running, so clicks
         // during the animation are ignored.
         menuAction = ShowSecoundMenu;
@@ -47,9 +49,6 @@ public class MapMenuPanel : PanelBase {
         LoadScene.LoadSceneStart("HomeScene", "LoadingPanel");
     }
 
-	/// <summary>
-	/// No shown code adds this as a listener to menuBtn.
-	/// </summary>
 	private void OnMenuBtnClick()
     {
         if (menuAction != null) menuAction();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -55,7 +56,8 @@ public class MapTests
         menu.SetParent(canvas.transform, false);
         TestWorld.Button(menu, "RateBtn");
         TestWorld.Button(menu, "HomeBtn");
-        TestWorld.UI(menu, "Btns");
+        TestWorld.Button(menu, "MenuBtn");
+        TestWorld.UI(menu, "Btns").transform.localPosition = new Vector3(0, 300, 0);
         menu.gameObject.AddComponent<MapMenuPanel>();
 
         new GameObject("LvControl").AddComponent<LvBase>().OnLvStart.AddListener(panel.LvStart);
@@ -179,7 +181,7 @@ public class MapTests
     }
 
     [Fact]
-    public void MapMenu_RateAndShopOpenPanels_HomeLoadsHomeScene()
+    public void MapMenu_RateAndShopOpenPanels_MenuSlidesButtons_HomeLoadsHomeScene()
     {
         Open(0, 0);
         TestWorld.Prefab("RateUsPanel_Why");
@@ -190,6 +192,25 @@ public class MapTests
         Transform tips = TestWorld.Canvas().Find("Tips");
         Assert.NotNull(tips.Find("RateUsPanel_Why").GetComponent<RatePanel>());
         Assert.NotNull(tips.Find("StorePanel").GetComponent<StorePanel>());
+
+        // MenuBtn slides "Btns" in and out by turns, ignoring a click while a slide runs.
+        List<string> heard = new List<string>();
+        MsgListener.Listen(m =>
+        {
+            string n = ((PlayAudioMsg)m).audioname;
+            if (n == "BtnSound" || n == "Closebtn") heard.Add(n);
+        }, (ushort)Msg_Audio.PlayAudio);
+        Transform btnsGroup = menu.Find("Btns");
+        TestWorld.Click(menu.Find("MenuBtn").gameObject);
+        EngineLoop.Run(0.1f);
+        TestWorld.Click(menu.Find("MenuBtn").gameObject);
+        EngineLoop.Run(0.4f);
+        Assert.Equal(0f, btnsGroup.localPosition.y, 3);
+        Assert.Equal(new[] { "BtnSound" }, heard);
+        TestWorld.Click(menu.Find("MenuBtn").gameObject);
+        EngineLoop.Run(0.4f);
+        Assert.Equal(300f, btnsGroup.localPosition.y, 3);
+        Assert.Equal(new[] { "BtnSound", "Closebtn" }, heard);
 
         TestWorld.Click(menu.Find("HomeBtn").gameObject);
         EngineLoop.Run(0.1f);
