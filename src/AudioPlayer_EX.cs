@@ -46,6 +46,10 @@ public class AudioPlayer_EX : AudioBase
                 if (item.Value.currAudioSource != null)
                     item.Value.currAudioSource.mute = _isMute;
             }
+
+            // The throwaway sources of non-Once plays are children of this object.
+            foreach (AudioSource source in GetComponentsInChildren<AudioSource>())
+                source.mute = _isMute;
         }
     }
 
@@ -377,6 +381,8 @@ public class AudioInfoDictionary : Dictionary<int, AudioInfo_EX>
     }
     public void AddClip(AudioClip clip)
     {
+        // An empty inspector slot is skipped.
+        if (clip == null) return;
         this[clip.name] = new AudioInfo_EX();
         this[clip.name].audioID = DistributionID();
         this[clip.name].audioClip = clip;

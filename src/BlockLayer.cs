@@ -12,6 +12,10 @@ public class BlockLayer : MonoBehaviour {
 		blocks.Add(this);
 	}
 
+	void OnDestroy(){
+		blocks.Remove(this);
+	}
+
 	public static void Show(string name = "BlockLayer2"){
 		Object.Instantiate(Resources.Load<BlockLayer>(name));
 	}

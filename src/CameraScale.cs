@@ -43,13 +43,16 @@ public class CameraScale : MonoBehaviour {
 	/// Repeated calls do nothing until UnActivied is called.
 	/// </summary>
 	public void Activied(){
-		if(!isActivie)
+		if(!isActivie){
+			StopAllCoroutines();
 			StartCoroutine( DoAction());
+		}
 		isActivie = true;
 	}
 
 	public void UnActivied(){
 		if(isActivie){
+			StopAllCoroutines();
 			StartCoroutine(DoReAction());
 		}
 		isActivie = false;

@@ -59,8 +59,10 @@ public class ClearScene : MonoBehaviour {
 		System.GC.WaitForPendingFinalizers();
 		System.GC.Collect();
 
-		if(onComplete != null)
-			onComplete();
+		UnityAction call = onComplete;
+		onComplete = null;
+		if(call != null)
+			call();
 	}
 
 	void OnDestroy(){

@@ -57,6 +57,7 @@ public class EyeFollowTool : CharacterBase
         // along by its own parent.
         transform.SetParent(transform.parent.parent);
         oPos = transform.position;
+        toolPos = msg.worldPos;
     }
 
     void OnFollowing(ToolBase_ToolDragingMsg msg)

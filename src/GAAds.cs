@@ -36,11 +36,12 @@ public class GAAds : CharacterBase {
         if (!PluginManager.Instance.IsAdRemovedByIAP)
         {
             string str = GetTypeString(type);
-            // Only the Home scene with a known module name passes true to EnterModule; every other
-            // case passes false, including an empty name.
+            // Only the session's first Home entry with a known module name passes true to
+            // EnterModule; every other case passes false, including an empty name.
             if (!string.IsNullOrEmpty(str) && fristIn && type == SceneType.Home)
             {
                 ModuleManager.Instance.EnterModule(str, true);
+                fristIn = false;
             }
             else
             {

@@ -116,6 +116,8 @@ public class Lv2Tool5 : ActionToolCharacter
         flowerGO.GetComponent<SpriteRenderer>().sprite = sp;
         // Stops the blink. The last tween still runs to its end before the loop exits.
         lightAction = false;
+        // The step is done: later taps on the vase open no panel.
+        OnClick = null;
         SpriteRenderer[] srs = GetComponentsInChildren<SpriteRenderer>();
         foreach (var s in srs)
         {

@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 using DG.Tweening;
 
 /// <summary>
-/// Fades this Image, and its CanvasGroup if one exists, to DragAlpha on press, click or drag start,
-/// and back to startAlpha on release.
+/// Fades this Image, and its CanvasGroup if one exists, to DragAlpha on press or drag start, and
+/// back to startAlpha on release and on the click that follows it.
 /// </summary>
 public class OnDragImageFade : UIBase
 {
@@ -51,11 +51,10 @@ public class OnDragImageFade : UIBase
     //单击的时候的行为
     public override void OnPointerClick(PointerEventData eventData)
     {
-        // Unity sends the click after pointer-up, so after a plain tap the image is left at
-        // DragAlpha.
+        // Unity sends the click after pointer-up, so a plain tap ends at startAlpha.
         base.OnPointerClick(eventData);
 
-        OnDragBeginAction();
+        OnDragEndAction();
     }
 
     public override void OnPointerDown(PointerEventData eventData)

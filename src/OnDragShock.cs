@@ -19,6 +19,8 @@ public class OnDragShock : UIBase
 
     private int dir = 1;
 
+    private Vector3 startPos;
+
     public void Update()
     {
     }
@@ -83,10 +85,13 @@ public class OnDragShock : UIBase
 
 
     /// <summary>
-    /// Only value is cleared. Offsets already added to localPosition stay.
+    /// Keeps the resting localPosition, which StopAction puts back; a second call while shaking
+    /// keeps the first.
     /// </summary>
     public void PlayAction()
     {
+        if (!isAction)
+            startPos = transform.localPosition;
         isAction = true;
 
         value = 0;
@@ -94,6 +99,8 @@ public class OnDragShock : UIBase
 
     public void StopAction()
     {
+        if (isAction)
+            transform.localPosition = startPos;
         isAction = false;
 
         value = 0;

@@ -61,9 +61,12 @@ public class ScreenShot : CharacterBase
 
         float aspect = shotFrame.rectTransform.rect.size.x / shotFrame.rectTransform.rect.size.y;
 
-        // The crop is always full screen height, with width set by the Image's aspect. On a
-        // 1920x1080 screen with a 400x300 frame the crop is 1440x1080.
+        // The crop is full screen height, with width set by the Image's aspect. On a 1920x1080
+        // screen with a 400x300 frame the crop is 1440x1080; a frame wider than the screen takes
+        // the full width instead, an 800x300 one 1920x720.
         Vector2 size = new Vector2(Screen.height * aspect, Screen.height);
+        if (size.x > Screen.width)
+            size = new Vector2(Screen.width, Screen.width / aspect);
 
         // Moves from the frame's centre to the rect's bottom-left corner, because Rect starts at
         // its corner.

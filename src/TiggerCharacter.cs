@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base for drag targets. Hover, drop and hover-out are matched by GameObject name. The receive
-/// toggle and action messages are matched by tiggerTag.
+/// Base for drag targets. Hover and drop are matched by GameObject name, hover-out reaches the
+/// target being hovered. The receive toggle and action messages are matched by tiggerTag.
 /// </summary>
 public class TiggerCharacter : CharacterBase {
 
@@ -63,6 +63,8 @@ public class TiggerCharacter : CharacterBase {
 			IsRecvTipPanelMsg = isRecvTouchPanelMsg.isRecv;
 			break;
 		case 15013:
+			// The message names no target: only the one being hovered hears it.
+			if (isStartHover == false) return;
 			OnCharacterHoverOut(tmpMsg);
 			isStartHover = false;
 			break;

@@ -32,6 +32,10 @@ public class AssetTests
         Assert.Equal(1920, photo.texture.width);
         Assert.Equal(1080, photo.texture.height);
         Assert.Equal(new Rect(240, 0, 1440, 1080), photo.rect);
+        // A frame wider than the screen is cropped at full width, inside the capture.
+        Transform shot = canvas.GetComponentInChildren<CameraPanel>().transform.Find("Frame");
+        ((RectTransform)shot).sizeDelta = new Vector2(800, 300);
+        Assert.Equal(new Rect(0, 180, 1920, 720), shot.GetComponent<ScreenShot>().ShotTextureToSprite().rect);
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -99,6 +103,15 @@ public class AssetTests
         EngineLoop.Run(0.2f);
         Assert.True(done);
         Assert.Same(after, PreloadingData.GetPreLoadingData_Sprite("Flower_1"));
+
+        // Each callback is called once, for its own clear, also when two clears overlap.
+        done = false;
+        int second = 0;
+        ClearScene.ClearSceneAction(() => second++);
+        ClearScene.ClearSceneAction(() => second++);
+        EngineLoop.Run(1.2f);
+        Assert.False(done);
+        Assert.Equal(2, second);
         Assert.Empty(EngineLoop.Errors);
     }
 

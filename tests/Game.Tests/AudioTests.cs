@@ -109,7 +109,8 @@ public class AudioTests
         TestWorld.Boot();
         GlobalData.SetInt("AudioOpen", 0);
         AudioPlayer number = TestWorld.NumberPlayer(1, 5f, TestWorld.Clip("bgm", 5f));
-        AudioPlayer_EX byName = NamePlayer(new[] { TestWorld.Clip("pop", 5f) }, new[] { TestWorld.Clip("theme", 5f) });
+        // An empty inspector slot among the effects is skipped.
+        AudioPlayer_EX byName = NamePlayer(new[] { null, TestWorld.Clip("pop", 5f) }, new[] { TestWorld.Clip("theme", 5f) });
         EngineLoop.Step();
         Assert.True(number.isMute);
         Assert.True(byName.isMute);

@@ -125,9 +125,15 @@ public class BehaviourTests
         Assert.Equal((1, 30, 1, 0), (down, drags, up, click));
         TestWorld.Click(soap);
         Assert.Equal(1, click);
+        // The click comes after pointer-up: a tap ends at the resting alpha.
+        EngineLoop.Run(0.5f);
+        Assert.Equal(1f, image.color.a, 3);
 
         // Another tool's hover shrinks the box.
         p = TestWorld.Press(towel, TestWorld.Screen(-4, -3));
+        // Before the first drag frame the eye already looks toward this tool, not where the last one was.
+        EngineLoop.Run(0.2f);
+        Near(face.position + new Vector3(-9, -6, 0).normalized, eye.transform.position);
         DragTo(towel, p, 0, 0);
         TestWorld.Release(towel, p);
         EngineLoop.Run(0.5f);
@@ -142,6 +148,7 @@ public class BehaviourTests
         shock.range = 0.1f;
         shock.rate = 5f;
         EngineLoop.Run(0.2f);
+        Vector3 rest = shaker.transform.localPosition;
         p = TestWorld.Press(shaker, TestWorld.Screen(0, 0));
         Vector3 scale = shaker.transform.localScale, pos = shaker.transform.localPosition;
         DragTo(shaker, p, 0, 0, 3);
@@ -149,6 +156,7 @@ public class BehaviourTests
         Assert.NotEqual(pos, shaker.transform.localPosition);
         TestWorld.Release(shaker, p);
         EngineLoop.Step();
+        Assert.Equal(rest, shaker.transform.localPosition);
         scale = shaker.transform.localScale;
         pos = shaker.transform.localPosition;
         EngineLoop.Run(0.2f);
@@ -255,6 +263,18 @@ public class BehaviourTests
         EngineLoop.Run(1.1f);
         Near(new Vector3(0, 0, -10), cam.transform.position);
         Assert.Equal(5.4f, cam.orthographicSize, 4);
+
+        // Turned back mid-zoom, then on again mid-return: the next return still ends where the camera began.
+        zoom.Activied();
+        EngineLoop.Run(0.5f);
+        zoom.UnActivied();
+        EngineLoop.Run(0.2f);
+        zoom.Activied();
+        EngineLoop.Run(1.1f);
+        zoom.UnActivied();
+        EngineLoop.Run(1.1f);
+        Near(new Vector3(0, 0, -10), cam.transform.position);
+        Assert.Equal(5.4f, cam.orthographicSize, 4);
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -283,6 +303,17 @@ public class BehaviourTests
         EngineLoop.Run(0.2f);
         Assert.True(first == null);
         Assert.False(prefab == null);
+
+        // A layer destroyed elsewhere leaves the stack: Remove takes the live one under it.
+        BlockLayer.Show();
+        GameObject live = GameObject.Find("BlockLayer2(Clone)");
+        live.name = "Live";
+        BlockLayer.Show();
+        UnityEngine.Object.Destroy(GameObject.Find("BlockLayer2(Clone)"));
+        EngineLoop.Step();
+        BlockLayer.Remove();
+        EngineLoop.Step();
+        Assert.True(live == null);
         Assert.Empty(EngineLoop.Errors);
     }
 

@@ -99,6 +99,10 @@ public class HomeTests
         // LoadScene's level start reached the scene: the home ad module is entered; no lock state was written.
         Assert.Equal(("stroy_home", true), ModuleManager.Entered.Single());
         Assert.False(PlayerPrefs.HasKey("StoreState"));
+        // A second visit in the same session is not a first entry.
+        LoadScene.LoadSceneStart("HomeScene", "LoadingPanel");
+        Assert.True(EngineLoop.RunUntil(() => ModuleManager.Entered.Count == 2, 2f));
+        Assert.Equal(("stroy_home", false), ModuleManager.Entered.Last());
         Assert.Empty(EngineLoop.Errors);
     }
 

@@ -205,7 +205,7 @@ public class Level2Tests
     }
 
     [Fact]
-    public void Vase_TickWithTheOldFlowerOrWithoutAChoiceDoesNotEndTheStep()
+    public void Vase_OnlyAChosenFlowerEndsTheStep_AndOnlyOnce()
     {
         TestWorld.Boot();
         VasePanel();
@@ -226,6 +226,17 @@ public class Level2Tests
         Assert.False(s.vase.transform.Find("Petal").gameObject.activeSelf);
         Assert.False(done);
         Assert.Empty(s.probe.points);
+
+        // A chosen flower ends the step; a later tap on the vase opens no panel.
+        Transform panel = OpenVase(s);
+        TestWorld.Click(panel.Find("Item2").gameObject);
+        TestWorld.Click(panel.Find("TickBtn").gameObject);
+        EngineLoop.Run(2f);
+        Assert.True(done);
+        TestWorld.Click(s.vase);
+        EngineLoop.Run(0.5f);
+        Assert.Null(GameObject.Find("Lv2Tool5Panel"));
+        Assert.Single(s.probe.points);
         Assert.Empty(EngineLoop.Errors);
     }
 

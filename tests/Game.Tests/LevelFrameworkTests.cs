@@ -162,7 +162,8 @@ public class LevelFrameworkTests
         Assert.Equal(new[] { "15012 Target", "15013 ", "15012 Target", "15014 Target" }, seq);
         Assert.Equal(2, target.log.Count(s => s == "begin"));
         Assert.Equal(new[] { "out", "drop" }, target.log.Where(s => s == "out" || s == "drop"));
-        Assert.Equal(new[] { "out" }, other.log);
+        // The hover-out names no target; only the hovered one hears it.
+        Assert.Empty(other.log);
         Assert.Empty(EngineLoop.Errors);
     }
 

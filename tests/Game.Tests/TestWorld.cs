@@ -20,6 +20,8 @@ public static class TestWorld
     {
         EngineLoop.Reset();
         LvManager.ResetLv();
+        // A fresh launch: the ad entry's first-visit flag starts over.
+        typeof(GAAds).GetField("fristIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
         return new GameObject("MsgCenter").AddComponent<MsgCenter>();
     }
 
