@@ -33,8 +33,7 @@ public class AudioBoxCharacter : TiggerCharacter
 
     void StopAudio()
     {
-        // Exit or drop stops whichever sound was chosen last, even when the leaving collider was
-        // neither tag.
+        // Exit or drop stops whichever sound was chosen last.
         SendMsg(new StopAudioMsg(currAudioNumber));
     }
 
@@ -57,6 +56,7 @@ public class AudioBoxCharacter : TiggerCharacter
 
     private void OnTriggerExit2D(Collider2D collision)
     {
+        if (collision.tag != "Soap" && collision.tag != "Towel") return;
         StopAudio();
     }
 }

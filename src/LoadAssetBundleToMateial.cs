@@ -17,13 +17,13 @@ public class LoadAssetBundleToMateial : PreLoadingAssetBundleDataBase
     void OnDisable()
     {
         if (targetMateial && srcTex)
-            targetMateial.mainTexture = srcTex;
+            targetMateial.SetTexture(textureNameOnMateial, srcTex);
     }
 
     void OnEnable()
     {
         if (targetMateial && dstTex)
-            targetMateial.mainTexture = dstTex;
+            targetMateial.SetTexture(textureNameOnMateial, dstTex);
 
     }
 
@@ -64,8 +64,8 @@ public class LoadAssetBundleToMateial : PreLoadingAssetBundleDataBase
 
         // The previous texture is read at swap time, so a second received texture saves the first
         // one here, not the original.
-        srcTex = targetMateial.mainTexture;
-        targetMateial.mainTexture = tex ;
+        srcTex = targetMateial.GetTexture(textureNameOnMateial);
+        targetMateial.SetTexture(textureNameOnMateial, tex);
         dstTex = tex;
 
         // Message 3152 is sent only after the texture is in place.

@@ -18,7 +18,7 @@ public class LoopSnake : MonoBehaviour
 
     IEnumerator LoopRotate()
     {
-        while (isActive || gameObject.activeSelf)
+        while (isActive && gameObject.activeSelf)
         {
             // Swings to +range, then -range, then 0, each taking rate seconds, then rests 4 s;
             // range 10, rate 1 gives 3 s of motion per 7 s. The first step uses world rotation,

@@ -254,7 +254,7 @@ public class Lv3Tool2Panel : PopPanelBase
     {
         SendMsg(new PlayAudioMsg("Closebtn", AudioPlayTag.None));
         yield return BackGroundPanel.GetComponent<RectTransform>().DOAnchorPosX(1000, 0.5f).WaitForCompletion();
-        yield return GetComponent<Image>().DOFade(0, 0.2f);
+        yield return GetComponent<Image>().DOFade(0, 0.2f).WaitForCompletion();
         // Sends the current sprites even when the panel closes incomplete.
         SendMsg(new ToolActionMsg(2, toolUI[0].GetSpriteFormImage(), toolUI[1].GetSpriteFormImage(), toolUI[2].GetSpriteFormImage(), toolUI[3].GetSpriteFormImage(), toolUI[4].GetSpriteFormImage()));
 

@@ -61,17 +61,19 @@ public class OnDragScaleNormal : UIBase
 
 
     /// <summary>
-    /// SetNativeSize is used only to read the target size. The resting size is then restored so the
-    /// 0.3 second tween grows from it. For example, resting 100x100 with a 200x150 sprite tweens
+    /// SetNativeSize is used only to read the target size. The size before it is then restored so
+    /// the 0.3 second tween grows from it. For example, resting 100x100 with a 200x150 sprite tweens
     /// from 100x100 to 200x150.
     /// </summary>
     void OnDragBeginAction()
     {
+        var size0 = rt.sizeDelta;
+
         image.SetNativeSize();
 
         var size1 = rt.sizeDelta;
 
-        rt.sizeDelta = size;
+        rt.sizeDelta = size0;
 
         rt.DOSizeDelta(size1, 0.3f);
     }

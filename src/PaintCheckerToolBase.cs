@@ -99,6 +99,6 @@ public class PaintCheckerToolBase : ToolBase
 
     private void OnDrawGizmos()
     {
-        Gizmos.DrawSphere(DrawPoint, 0.5f);
+        Gizmos.DrawSphere(drawPoint == null ? transform.position : drawPoint.position, 0.5f);
     }
 }
