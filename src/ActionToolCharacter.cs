@@ -9,9 +9,7 @@ public class ActionToolCharacter : ToolBase
     {
         base.ProcessEvent(tmpMsg);
 
-        ushort msgID = tmpMsg.msgID;
-
-        switch (msgID)
+        switch (tmpMsg.msgID)
         {
             default:
                 break;

@@ -70,7 +70,6 @@ public class AudioPlayer : AudioBase
                 }
                 break;
             case (ushort)Msg_Audio.StopAudio:
-                StopAudioMsg stopMsg = tmpMsg as StopAudioMsg;
                 StopAudio(tmpMsg);
                 break;
             case (ushort)UIMsgID.Audio_SetMute:

@@ -231,14 +231,13 @@ public class AudioPlayer_EX : AudioBase
             tmpAuSource.clip = audioInfoDict[name].audioClip;
             tmpAuSource.mute = isMute;
             tmpAuSource.volume = volume;
-            var tmp = callBack;
             tmpAuSource.Play();
 
             if (callBack != null)
             {
                 if (callBack.backAudioIndex != null)
                     callBack.backAudioIndex(audioInfoDict[name].audioID, audioInfoDict[name].audioClip);
-                StartCoroutine(ListenCallBack(tmpAuSource, tmp, audioInfoDict[name].audioID));
+                StartCoroutine(ListenCallBack(tmpAuSource, callBack, audioInfoDict[name].audioID));
             }
             Destroy(tmpAuSource.gameObject, tmpAuSource.clip.length + 1);
         }

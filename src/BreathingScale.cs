@@ -24,8 +24,7 @@ public class BreathingScale : MonoBehaviour{
 
 	protected IEnumerator ScaleAction(){
 		while(isActive){
-			Vector3 vec3 = SrcScale + new Vector3(dir * range, dir * range);
-			currTween = transform.DOScale(vec3, rate);
+			currTween = transform.DOScale(SrcScale + new Vector3(dir * range, dir * range), rate);
 			yield return currTween.WaitForCompletion();
 			dir *= -1;
 		}
