@@ -64,9 +64,9 @@ public class AudioPlayer : AudioBase
                     PlayAudio(tmpMsg);
                 else
                 {
-                    PlayLinesMsg naru = tmpMsg as PlayLinesMsg;
-                    if (naru != null)
-                        PlayLines(naru.linesName, naru.breakBefore);
+                    PlayLinesMsg linesMsg = tmpMsg as PlayLinesMsg;
+                    if (linesMsg != null)
+                        PlayLines(linesMsg.linesName, linesMsg.breakBefore);
                 }
                 break;
             case (ushort)Msg_Audio.StopAudio:
