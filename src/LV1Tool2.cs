@@ -22,21 +22,21 @@ public class LV1Tool2 : ToolBase
     {
         base.OnPointerDown(eventData);
 
-        SendMsg(new MsgBase((ushort)15198));
+        SendMsg(new MsgBase(15198));
 		SendMsg(new PlayAudioMsg("2 - EEEEE",AudioPlayTag.Once));
     }
 
     public override void OnBeginDrag(PointerEventData eventData)
     {
         base.OnBeginDrag(eventData);
-        SendMsg(new MsgBase((ushort)15198));
+        SendMsg(new MsgBase(15198));
         SendMsg(new PlayAudioMsg("2 - EEEEE", AudioPlayTag.Once));
     }
 
     public override void OnEndDrag(PointerEventData eventData)
     {
         base.OnEndDrag(eventData);
-        SendMsg(new MsgBase((ushort)15199));
+        SendMsg(new MsgBase(15199));
         ps.Stop();
         SendMsg(new StopAudioMsg("brush"));
     }
@@ -44,7 +44,7 @@ public class LV1Tool2 : ToolBase
     public override void OnPointerUp(PointerEventData eventData)
     {
         base.OnPointerUp(eventData);
-        SendMsg(new MsgBase((ushort)15199));
+        SendMsg(new MsgBase(15199));
         ps.Stop();
         SendMsg(new StopAudioMsg("brush"));
     }

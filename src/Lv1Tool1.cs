@@ -11,7 +11,7 @@ public class Lv1Tool1 : ActionToolCharacter
     public override void OnEndDrag(PointerEventData eventData)
     {
         base.OnEndDrag(eventData);
-		SendMsg(new MsgBase((ushort)3155));
+		SendMsg(new MsgBase(3155));
         SendMsg(new StopAudioMsg("combing"));
     }
     protected override void OnHoverSomething(Collider2D col)
