@@ -108,8 +108,7 @@ public class HomePanel : PanelBase
         }));
         yield return new WaitForSeconds(0.2f);
 
-        PlayAudioMsg audiomsg = new PlayAudioMsg("1 - Hollywood Contract Love", AudioPlayTag.Once, false, 1f, null);
-        SendMsg(audiomsg);
+        SendMsg(new PlayAudioMsg("1 - Hollywood Contract Love", AudioPlayTag.Once, false, 1f, null));
 
         StartCoroutine(BtnShow(title, delegate { }));
     }

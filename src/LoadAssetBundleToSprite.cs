@@ -34,11 +34,10 @@ public class LoadAssetBundleToSprite : PreLoadingAssetBundleDataBase
             // The sprite covers the whole texture with a centred pivot, e.g. a 256x128 texture
             // gives a 256x128 rect and pivot (0.5, 0.5).
             Vector2 size = new Vector2(tempTex.width, tempTex.height);
-            Sprite sprite = Sprite.Create(tempTex,
+            spriteRenderer.sprite = Sprite.Create(tempTex,
                                                 new Rect(Vector2.zero, size),
                                                 new Vector2(0.5f, 0.5f)
                                                 );
-            spriteRenderer.sprite = sprite; 
         }
         else if (tempSprite != null)
         {

@@ -85,8 +85,7 @@ public class Lv1Pop_Tool1 : PopPanelBase
 	
     IEnumerator ChangeHairImage(int step)
     {
-        string name = "hair_" + step;
-        var sp = PreloadingData.GetPreLoadingData_Sprite(name);
+        var sp = PreloadingData.GetPreLoadingData_Sprite("hair_" + step);
         tmpHair.GetComponent<Image>().sprite = sp;
         tmpHair.GetComponent<Image>().DOFade(1, 0.4f);
         yield return new WaitForSeconds(0.1f);

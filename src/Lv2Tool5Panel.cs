@@ -115,14 +115,12 @@ public class Lv2Tool5Panel : PopPanelBase
     private void OnBtnClick(MonoBehaviour mono)
     {
         SendMsg(new PlayAudioMsg("BtnSound", AudioPlayTag.Once));
-        string goName = mono.name;
         // Button names are "Item" plus a digit, so Substring(4) gives 1..5. Another name will make
         // Parse throw.
-        flowerState = int.Parse(goName.Substring(4));
+        flowerState = int.Parse(mono.name.Substring(4));
         Sprite sp = PreloadingData.GetPreLoadingData_Sprite("Flower" + flowerState.ToString());
-        Vector2 pre = new Vector2(0, 150);
         // Puts the flower image back at a set spot, because FlowerMoveOut moved it off.
-        flower.GetRectTransform().anchoredPosition = pre;
+        flower.GetRectTransform().anchoredPosition = new Vector2(0, 150);
         flower.SetImageSprite(sp);
         flower.SetImageColor(Color.white);
         SendMsg(new PlayAudioMsg("shine_2", AudioPlayTag.None));
