@@ -40,20 +40,20 @@ public class LocalFloat : MonoBehaviour {
 
 		radian += perRadian * Time.deltaTime;
 
-		float sin = Mathf.Cos(radian) * radius;
+		float offset = Mathf.Cos(radian) * radius;
 		Vector3 pos = transform.localPosition;
 
 		if (aixs == Aixs.Y) {	//Y上波动轨迹
 			// With isLocal the whole position is rebuilt along the object's own axis.
 			if(!isLocal)
-				pos.y = oldPos.y + sin * inverse;
+				pos.y = oldPos.y + offset * inverse;
 			else
-				pos = oldPos + transform.up * sin * inverse;
+				pos = oldPos + transform.up * offset * inverse;
 		}else{	//X上波动轨迹
 			if(!isLocal)
-				pos.x = oldPos.x + sin * inverse;
+				pos.x = oldPos.x + offset * inverse;
 			else
-				pos = oldPos + transform.right * sin * inverse;
+				pos = oldPos + transform.right * offset * inverse;
 		}
 		transform.localPosition = pos;
 		
