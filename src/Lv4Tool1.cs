@@ -56,11 +56,11 @@ public class Lv4Tool1 : ActionToolCharacter
             SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
             // oPos is stored only when this tween finishes; both screw actions return the tool to
             // it, so they assume it has been set.
-            transform.DOLocalMove((Vector2)new Vector2(0, -3.15f), 0.5f).OnComplete(() =>
+            transform.DOLocalMove(new Vector2(0, -3.15f), 0.5f).OnComplete(() =>
             {
                 Debug.Log(transform.localPosition);
                 // Both screw routines snap the tool back to this resting local position.
-                oPos = (Vector2)transform.localPosition;
+                oPos = transform.localPosition;
                 SendMsg(new ArrowCharacter_ShowMsg(ArrowCharacterTag.ArrowCharacterTag_7));
                 GetComponent<SpriteDrag>().OnBeginDragAction += _OnBeginDrag;
                 GetComponent<SpriteDrag>().OnEndDragAction += _OnEndDrag;
@@ -86,7 +86,7 @@ public class Lv4Tool1 : ActionToolCharacter
             GetComponent<SpriteDrag>().OnEndDragAction += _OnEndDrag_2;
             //出场
             SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.Once, false, callBack: null));
-            transform.DOLocalMove((Vector2)new Vector2(0, -3.15f), 0.5f).OnComplete(() =>
+            transform.DOLocalMove(new Vector2(0, -3.15f), 0.5f).OnComplete(() =>
             {
                 SendMsg(new ArrowCharacter_ShowMsg(ArrowCharacterTag.ArrowCharacterTag_7));
                 GetComponent<SpriteDrag>().enabled = true;

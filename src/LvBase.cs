@@ -103,7 +103,7 @@ public class LvBase : CharacterBase
                 InitScene();
                 break;
 
-            case (ushort)15076:
+            case 15076:
                 // This cast holds only because the SceneCharacter_AddMissionPointMsg constructors
                 // set 15076. Any other MsgBase sent with this ID throws InvalidCastException.
                 SceneCharacter_AddMissionPointMsg msg = (SceneCharacter_AddMissionPointMsg)tmpMsg;
@@ -340,7 +340,7 @@ public class LvBase : CharacterBase
         msgIDs = new ushort[]
         {
             15007,15008,
-            (ushort)15076,15078,
+            15076,15078,
             15079
         };
         RegistSelf(this, msgIDs);
