@@ -38,8 +38,7 @@ public class Lv3Tool3 : ToolBase
             yield return new WaitForSeconds(0.5f);
             panel = PanelBase.OpenPanel<SecondPopPanel>("SecondPopPanel", PanelLayer.Front, 0, null, new UnityEngine.Events.UnityAction(() =>
             {
-                LeftPanel_ShowLeftPanelMsg lMsg = new LeftPanel_ShowLeftPanelMsg(0);
-                SendMsg(lMsg);
+                SendMsg(new LeftPanel_ShowLeftPanelMsg(0));
                 // The mission point is added once, and only if at least one outfit was picked
                 // before the panel closed.
                 if (!isComplete && changed)
