@@ -141,8 +141,6 @@ public class Lv4Tool1 : ActionToolCharacter
         // The screw rides with the tool while it turns, then goes back to its original parent.
         go.transform.SetParent(transform);
         go.transform.localPosition = point.localPosition;
-        LayerMask mask = new LayerMask();
-        mask.value = 1024;
         go.layer = 10;
 
         SendMsg(new PlayAudioMsg("screw", AudioPlayTag.Once, false, callBack: null));

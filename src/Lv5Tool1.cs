@@ -94,7 +94,6 @@ public class Lv5Tool1 : ActionToolCharacter
         UGUIDrag ug = GetComponent<UGUIDrag>();
         ug.enabled = false;
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 opos = rt.anchoredPosition;
         // The offset puts the nozzle beside the target rather than on its centre.
         rt.DOMove(wpos + new Vector3(0.6f, -0.2f, 0),0.3f);
         yield return rt.DOLocalRotate(new Vector3(0, 0, 30), 0.3f).WaitForCompletion();
