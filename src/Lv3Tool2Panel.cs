@@ -126,9 +126,9 @@ public class Lv3Tool2Panel : PopPanelBase
         }
 
         // For example, category 1 and item 3 load sprite "eyeshadow3".
-        string fen = GetFrontName(panelState_Mian) + index;
+        string spriteName = GetFrontName(panelState_Mian) + index;
 
-        Sprite sp = PreloadingData.GetPreLoadingData_Sprite(fen);
+        Sprite sp = PreloadingData.GetPreLoadingData_Sprite(spriteName);
 
         toolUI[panelState_Mian].SetImageSprite(sp);
 
@@ -146,17 +146,17 @@ public class Lv3Tool2Panel : PopPanelBase
 
         completeCount[panelState_Mian] = true;
         // True while any category is still unpicked.
-        bool isComplete_question = false;
+        bool isIncomplete = false;
         for (int i = 0; i < completeCount.Length; i++)
         {
             if (!completeCount[i])
             {
-                isComplete_question = true;
+                isIncomplete = true;
                 break;
             }
         }
 
-        if (!isComplete_question)
+        if (!isIncomplete)
         {
             // Slides the close button into view once all five categories have a pick.
             closeBtn.GetRectTransform().DOAnchorPosY(-30, 0.5f);
@@ -258,18 +258,18 @@ public class Lv3Tool2Panel : PopPanelBase
         // Sends the current sprites even when the panel closes incomplete.
         SendMsg(new ToolActionMsg(2, toolUI[0].GetSpriteFormImage(), toolUI[1].GetSpriteFormImage(), toolUI[2].GetSpriteFormImage(), toolUI[3].GetSpriteFormImage(), toolUI[4].GetSpriteFormImage()));
 
-        bool isComplete_question = false;
+        bool isIncomplete = false;
         for (int i = 0; i < completeCount.Length; i++)
         {
             if (!completeCount[i])
             {
-                isComplete_question = true;
+                isIncomplete = true;
                 break;
             }
         }
 
         // onCompelte fires only if all five categories were picked.
-        if (!isComplete_question && onCompelte != null)
+        if (!isIncomplete && onCompelte != null)
         {
             onCompelte();
         }
