@@ -98,12 +98,12 @@ public class Lv5Tool1Character : ActionToolCharacter
         {
             sr = GetComponent<SpriteRenderer>();
         }
-        Color oldColor4 = sr.color;
+        Color color = sr.color;
         // Frame-rate independent: alpha drops by speed per second of hover.
-        oldColor4.a -= speed * Time.deltaTime;
-        if (oldColor4.a <= 0)
+        color.a -= speed * Time.deltaTime;
+        if (color.a <= 0)
         {
-            oldColor4.a = 0f;
+            color.a = 0f;
             step2IsComplete = true;
             SendMsg(new SceneCharacter_AddMissionPointMsg(2, transform));
             ParticleSystem ps = Instantiate(this.ps, transform);
@@ -115,6 +115,6 @@ public class Lv5Tool1Character : ActionToolCharacter
             SendMsg(new ArrowCharacter_HideMsg(ArrowCharacterTag.ArrowCharacterTag_3));
             transform.Find("Arrow_2").GetComponent<ArrowCharacter>().arrowTag = ArrowCharacterTag.ArrowCharacterTag_12;
         }
-        sr.color = oldColor4;
+        sr.color = color;
     }
 }

@@ -32,17 +32,17 @@ public class Lv5Tool3Character : ActionToolCharacter
             sr = GetComponent<SpriteRenderer>();
         }
 
-        Color oldColor4 = sr.color;
-        oldColor4.a -= speed * Time.deltaTime;
+        Color color = sr.color;
+        color.a -= speed * Time.deltaTime;
         SendMsg(new PlayAudioMsg("wipe",AudioPlayTag.Once));
-        if (oldColor4.a <= 0)
+        if (color.a <= 0)
         {
-            oldColor4.a = 0f;
+            color.a = 0f;
             isComplete = true;
             SendMsg(new SceneCharacter_AddMissionPointMsg(3, transform));
         }
 
-        sr.color = oldColor4;
+        sr.color = color;
     }
     #endregion
 }
