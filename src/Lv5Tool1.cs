@@ -87,7 +87,7 @@ public class Lv5Tool1 : ActionToolCharacter
     /// Dragging is disabled while the tool animates over the target, so the player cannot pull it
     /// away mid-spray.
     /// </summary>
-    private IEnumerator DoAction(Vector3 wpos, GameObject tag)
+    private IEnumerator DoAction(Vector3 wpos, GameObject target)
     {
 
         SendMsg(new ArrowCharacter_HideMsg(ArrowCharacterTag.ArrowCharacterTag_2));
@@ -102,7 +102,7 @@ public class Lv5Tool1 : ActionToolCharacter
         SendMsg(new PlayAudioMsg("spray", AudioPlayTag.None));
         // The target must have a ClearAction method; SendMessage with its default options raises
         // an error if no receiver exists.
-        tag.SendMessage("ClearAction");
+        target.SendMessage("ClearAction");
         yield return new WaitForSeconds(0.4f);
         SendMsg(new PlayAudioMsg("spray", AudioPlayTag.None));
         yield return new WaitForSeconds(0.4f);
