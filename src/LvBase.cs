@@ -92,9 +92,9 @@ public class LvBase : CharacterBase
             // begins.
             case 15007:
                 if (OnLvStart != null) OnLvStart.Invoke();
-                SendMsg(new MsgBase(18009));
+                SendMsg(new MsgBase((ushort)Msg_Common.Init));
 
-                SendMsg(new MsgBase(18010));
+                SendMsg(new MsgBase((ushort)Msg_Common.Start));
                 StartCoroutine(LvStart());
                 break;
 
@@ -349,9 +349,9 @@ public class LvBase : CharacterBase
         if (iSAutoStart)
         {
             InitScene();
-            SendMsg(new MsgBase(18009));
+            SendMsg(new MsgBase((ushort)Msg_Common.Init));
 
-            SendMsg(new MsgBase(18010));
+            SendMsg(new MsgBase((ushort)Msg_Common.Start));
             StartCoroutine(LvStart());
             if (OnLvStart != null) OnLvStart.Invoke();
         }
