@@ -47,9 +47,9 @@ public class OnBeginSceneRun : CharacterBase {
 
     IEnumerator BeginRun()
     {
-        // After 1.5 s sends 18010 and 3004, then sets the banner scene index to 1.
+        // After 1.5 s sends Msg_Common.Start (18010) and 3004, then sets the banner scene index to 1.
         yield return new WaitForSeconds(1.5f);
-		SendMsg(new MsgBase(18010));
+		SendMsg(new MsgBase((ushort)Msg_Common.Start));
 		SendMsg(new MsgBase(3004));
         PluginManager.Instance.showBannerSceneIdx = 1;
     }
