@@ -21,12 +21,12 @@ public class NativeResCallBackManager
     {
         if (manager.ContainsKey(bundle))
         {
-            NativeResCallBackNode recoveryNode = manager[bundle];
-            while (recoveryNode.nextNode != null)
+            NativeResCallBackNode tailNode = manager[bundle];
+            while (tailNode.nextNode != null)
             {
-                recoveryNode = recoveryNode.nextNode;
+                tailNode = tailNode.nextNode;
             }
-            recoveryNode.nextNode = node;
+            tailNode.nextNode = node;
         }
         else
         {
