@@ -193,12 +193,12 @@ public class OpeningControl : LvBase
         SendMsg(new PlayAudioMsg(lines.GetAudioName(5)[0], audiocallback));
 
         SendMsg(new TalkPanel_SayMsg(lines.GetLines(5, false), null, null));
-        Dictionary<float, UnityAction> fact = new Dictionary<float, UnityAction>();
-        fact.Add(0.2f, () =>
+        Dictionary<float, UnityAction> dict = new Dictionary<float, UnityAction>();
+        dict.Add(0.2f, () =>
         {
             SendMsg(new PlayAudioMsg("high_heels", AudioPlayTag.Once, true, 1f));
         });
-        yield return WaitPlayOrSkip(fact);
+        yield return WaitPlayOrSkip(dict);
         SendMsg(new StopAudioMsg("high_heels"));
         SendMsg(new StopAudioMsg(curAudioId));
         yield return new WaitForSeconds(.1f);
