@@ -27,11 +27,9 @@ public class SceneControl_Lv6 : LvBase {
         StartCoroutine(
             XMLReadHelper.ReadLinesOfXml(
                 "CharacterLines_XML",
-                (UnityAction<LinesReader>)(
                 reader => {
                     lines = reader;
                 }
-                )
          )
         );
         yield return OPAction();
@@ -52,9 +50,9 @@ public class SceneControl_Lv6 : LvBase {
                PanelLayer.Tips,
                0,
                new UnityEngine.Events.UnityAction(() => { }),
-               (UnityEngine.Events.UnityAction)(() => {
+               () => {
                    goOn = true;
-               }));
+               });
         // goOn is reset after the panel opens. If the close callback ever fired synchronously
         // inside OpenPanel, this reset would erase it and the loop would never exit.
         goOn = false;

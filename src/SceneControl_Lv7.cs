@@ -27,11 +27,9 @@ public class SceneControl_Lv7 : LvBase {
         StartCoroutine(
        XMLReadHelper.ReadLinesOfXml(
            "CharacterLines_XML",
-           (UnityAction<LinesReader>)(
            reader => {
                lines = reader;
            }
-           )
     )
            );
 
@@ -40,9 +38,9 @@ public class SceneControl_Lv7 : LvBase {
                PanelLayer.Tips,
                0,
                new UnityEngine.Events.UnityAction(() => { }),
-               (UnityEngine.Events.UnityAction)(() => {
+               () => {
                    goOn = true;
-               }));
+               });
         // goOn starts false here and is not reset first, because this is its only use.
         while (!goOn)
         {
