@@ -44,9 +44,7 @@ public class ScreenShot : CharacterBase
 
         tex2d = CaptureCamera(camera, rect);
 
-        Sprite sp = Sprite.Create(tex2d, rect, new Vector2(0.5f, 0.5f));
-
-        return sp;
+        return Sprite.Create(tex2d, rect, new Vector2(0.5f, 0.5f));
     }
 
     //根据特定大小截取摄像机的视图
@@ -76,10 +74,7 @@ public class ScreenShot : CharacterBase
 
         Rect rect2 = new Rect(temp, size);
 
-        var sp = Sprite.Create(tex2d, rect2, new Vector2(0.5f, 0.5f));
-
-
-        return sp;
+        return Sprite.Create(tex2d, rect2, new Vector2(0.5f, 0.5f));
     }
 
     //截取摄像机指定区域的视图并，生成贴图

@@ -33,10 +33,9 @@ public class SelectPanel : PanelBase
     private void OnButtonClick(UnityEngine.MonoBehaviour src)
     {
         SendMsg(new PlayAudioMsg(AudioNumber.PlaySoundEffect_044));
-        string name = src.name;
         // The index is everything after the 14-character prefix "CharacterHead_". Example:
         // "CharacterHead_3" gives 3. A non-numeric suffix throws FormatException.
-        int index = int.Parse(name.Substring(14));
+        int index = int.Parse(src.name.Substring(14));
         // Saved before the confirm dialog, so cancelling still leaves this character selected.
         GlobalData.SetInt("CharacterIndex", index);
         OpenPanel<QuitPanel>("SelectCheckPanel", PanelLayer.Front, 0,
