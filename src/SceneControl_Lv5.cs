@@ -63,7 +63,7 @@ public class SceneControl_Lv5 : LvBase
     protected IEnumerator OPAction()
     {
         leftPanel.SetActive(false);
-        Sprite ksp = PreloadingData.GetPreLoadingData_Sprite("g2");
+        Sprite msp = PreloadingData.GetPreLoadingData_Sprite("g2");
         Sprite mNamesp = PreloadingData.GetPreLoadingData_Sprite("Megan_Name");
         Sprite vsp = PreloadingData.GetPreLoadingData_Sprite("victora");
         Sprite vNamesp = PreloadingData.GetPreLoadingData_Sprite("Victoria_Name");
@@ -116,10 +116,10 @@ public class SceneControl_Lv5 : LvBase
         yield return new WaitForSeconds(0.7f);
         PanelBase.OpenPanel<TalkPanel>("TalkPanel", PanelLayer.Front);
         yield return new WaitForSeconds(0.1f);
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(25, cb), ksp, null));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(25, cb), msp, null));
         megan.SetInteger("State", 51);
         yield return WaitPlayOrSkip(timer);
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(70, cb), ksp, null));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(70, cb), msp, null));
         yield return WaitPlayOrSkip(timer);
 
         SendMsg(new PlayAudioMsg("high_heels", AudioPlayTag.Once, true, 1, null));
@@ -136,7 +136,7 @@ public class SceneControl_Lv5 : LvBase
 
         SendMsg(new PlayBGMMsg("4 - Lv5"));
         megan.SetInteger("State", 53);
-        SendMsg(new TalkPanel_SayMsg(lines.GetLines(26,true), ksp, mNamesp));
+        SendMsg(new TalkPanel_SayMsg(lines.GetLines(26,true), msp, mNamesp));
         // Waits for Megan's clip on the "BL" layer rather than for an audio length.
         yield return WaitPlayOrSkip(megan, megan.GetLayerIndex("BL"));
         
