@@ -68,7 +68,6 @@ public class SceneControl_Lv5 : LvBase
         Sprite vsp = PreloadingData.GetPreLoadingData_Sprite("victora");
         Sprite vNamesp = PreloadingData.GetPreLoadingData_Sprite("Victoria_Name");
         bool goOn = false;
-        int pval = 0;
         PanelBase.OpenPanel<PrefacePanel>("PrefacePanel", PanelLayer.Tips, 0, delegate ()
         {
 
