@@ -62,7 +62,7 @@ public class ToolBase : CharacterBase
         transform.DOMove(moveInPos, moveInTime).OnComplete(() =>
         {
             graph.raycastTarget = true;
-            SendMsg(new MsgBase((ushort)3011));
+            SendMsg(new MsgBase(3011));
         });
         SendMsgChangeTip();
     }
@@ -116,7 +116,7 @@ public class ToolBase : CharacterBase
     public override void OnPointerDown(PointerEventData eventData)
     {
         SendMsgChangeTip();
-        SendMsg(new MsgBase((ushort)3011));
+        SendMsg(new MsgBase(3011));
         // The begin-drag message is one shared instance, so worldPos must be set before each send.
         ToolBeginDragMsg.worldPos = transform.position;
         SendMsg(new PlayAudioMsg("CatchTool",AudioPlayTag.Once));
@@ -126,7 +126,7 @@ public class ToolBase : CharacterBase
     public override void OnBeginDrag(PointerEventData eventData)
     {
         SendMsgChangeTip();
-        SendMsg(new MsgBase((ushort)3011));
+        SendMsg(new MsgBase(3011));
 		SendMsg(new PlayAudioMsg("CatchTool",AudioPlayTag.Once));
         ToolBeginDragMsg.worldPos = transform.position;
         SendMsg(ToolBeginDragMsg);
@@ -145,7 +145,7 @@ public class ToolBase : CharacterBase
     public override void OnEndDrag(PointerEventData eventData)
     {
         SendMsg(ToolEndDragMsg);
-        SendMsg(new MsgBase((ushort)3012));
+        SendMsg(new MsgBase(3012));
     }
 
     public override void OnPointerUp(PointerEventData eventData)
