@@ -47,8 +47,8 @@ public class TiggerCharacter : CharacterBase {
 			isStartHover = false;
 			break;
 		case 15012:
-			TiggerCharacterMsgBase onDragMsg = (TiggerCharacterMsgBase)tmpMsg;
-			if (onDragMsg == null || onDragMsg.name != gameObject.name) return;
+			TiggerCharacterMsgBase onHoverMsg = (TiggerCharacterMsgBase)tmpMsg;
+			if (onHoverMsg == null || onHoverMsg.name != gameObject.name) return;
 			OnCharacterHover (tmpMsg);
 			// isStartHover makes OnCharacterHoverBegin fire once per hover. Drop and hover-out
 			// reset it.
