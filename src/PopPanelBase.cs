@@ -7,7 +7,7 @@ using UnityEngine.Events;
 /// <summary>
 /// A pop-up. initParams: [0] showCallBack, run when PopShowAction ends; [1] closeCallBack (a
 /// UnityAction, or a delegate taking the panel), run by OnCloseAction; [2..] the panel's own.
-/// BackGroundPanel is the panel itself; no job reads panelBGName, the name subclasses give theirs.
+/// BackGroundPanel is the panel itself; nothing reads panelBGName, the name subclasses give theirs.
 /// </summary>
 public class PopPanelBase : PanelBase
 {
