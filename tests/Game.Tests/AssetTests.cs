@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 16: the camera panel's screenshot, assets loaded through the AssetManager, the scene
+/// The camera panel's screenshot, assets loaded through the AssetManager, the scene
 /// memory cleanup and preloaded sprites put on renderers.
 /// </summary>
 public class AssetTests

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-// Issue 8: audio by number and by name, music, mute, character voices, help prompts, trigger sounds.
+// Audio by number and by name, music, mute, character voices, help prompts, trigger sounds.
 public class AudioTests
 {
     static void Send(MsgBase msg)

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 18: drag feedback, idle motion, camera zoom, input blocker, ads entry and rate prompt.
+// Drag feedback, idle motion, camera zoom, input blocker, ads entry and rate prompt.
 public class BehaviourTests
 {
     static void Near(Vector3 expected, Vector3 actual)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 3: MsgCenter boots the managers once and the hub routes messages between families.
+/// MsgCenter boots the managers once and the hub routes messages between families.
 /// </summary>
 public class FrameworkTests
 {

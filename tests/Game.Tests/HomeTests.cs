@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 4: launch → home screen, its staged reveal, the mute toggle and the buttons.
+/// Launch → home screen, its staged reveal, the mute toggle and the buttons.
 /// </summary>
 public class HomeTests
 {

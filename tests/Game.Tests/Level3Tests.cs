@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Level 3: comb, make-up panel, outfit panel, two drop tools, ending (issue 11).
+/// Level 3: comb, make-up panel, outfit panel, two drop tools, ending.
 /// </summary>
 public class Level3Tests
 {

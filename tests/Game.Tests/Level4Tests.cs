@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// Level 4: repair the camera (screws out, wires panel, screws in, tool 4), fix the light, photo
-/// shoot (issue 12).
+/// shoot.
 /// </summary>
 public class Level4Tests
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Level 5 (issue 13): the spray's rules, and the level from LvStartMsg through all five cleaning tools to the map.
+/// Level 5: the spray's rules, and the level from LvStartMsg through all five cleaning tools to the map.
 /// </summary>
 public class Level5Tests
 {

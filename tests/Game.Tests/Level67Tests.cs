@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Levels 6 and 7 (issue 14): the phone call behind its level lock, and the typed epilogue call.
+/// Levels 6 and 7: the phone call behind its level lock, and the typed epilogue call.
 /// </summary>
 public class Level67Tests
 {

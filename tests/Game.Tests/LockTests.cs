@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: purchase bits (LockManager, the VideoLock family, ShopBtnAction), the 24-hour ad unlock, the store panels.
+// Purchase bits (LockManager, the VideoLock family, ShopBtnAction), the 24-hour ad unlock, the store panels.
 public class LockTests
 {
     static void Boot()
@@ -71,7 +71,7 @@ public class LockTests
         Assert.Equal(0f, group.alpha);
         Assert.False(group.blocksRaycasts);
 
-        // Gold is not the level lock's bit (slip S1: it was); Level is.
+        // Gold is not the level lock's bit; Level is.
         LockManager.SaveLockState(StorePanelState.Gold);
         EngineLoop.Step();
         Assert.False(c || s || t);

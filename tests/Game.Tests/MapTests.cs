@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: the world map (MapPanel, CharacterTag, waypoints), LvManager progress and the map menu.
+// The world map (MapPanel, CharacterTag, waypoints), LvManager progress and the map menu.
 public class MapTests
 {
     Transform menu;

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 17: TCP messages through TcpSocket and the UDP debug log. Loopback only.
+/// TCP messages through TcpSocket and the UDP debug log. Loopback only.
 /// </summary>
 public class NetTests
 {

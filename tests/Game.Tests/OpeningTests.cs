@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the opening cutscene (J3), the talk panel (J4) and the dialogue lines from XML (J5).
+/// The opening cutscene, the talk panel and the dialogue lines from XML.
 /// </summary>
 public class OpeningTests
 {
@@ -104,7 +104,7 @@ public class OpeningTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    /// <summary>One tap cuts only the step it lands in (slip S4 mended); the timed fades still run.</summary>
+    /// <summary>One tap cuts only the step it lands in; the timed fades still run.</summary>
     [Fact]
     public void Opening_SkipCutsOnlyTheCurrentStep()
     {

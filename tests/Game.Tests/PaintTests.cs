@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 15: painting with a coverage check through a dragged paint tool, the replace painter's
+/// Painting with a coverage check through a dragged paint tool, the replace painter's
 /// stamp, and the lotion rub-in with its tip bubble and touch panel.
 /// </summary>
 public class PaintTests

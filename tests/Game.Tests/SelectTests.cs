@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: character select (SelectPanel, SelectSceneBtnPanel) and the story card (StoryCardPanel).
+// Character select (SelectPanel, SelectSceneBtnPanel) and the story card (StoryCardPanel).
 public class SelectTests
 {
     Transform select;
