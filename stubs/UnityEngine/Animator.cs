@@ -55,7 +55,7 @@ namespace UnityEngine
             {
                 foreach (Animator a in Registry<Animator>.Active())
                 {
-                    if ((Object)a != null && a.isActiveAndEnabled) a.Tick(Time.deltaTime);
+                    if (a != null && a.isActiveAndEnabled) a.Tick(Time.deltaTime);
                 }
             };
         }

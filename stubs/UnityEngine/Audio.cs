@@ -36,7 +36,7 @@ namespace UnityEngine
             {
                 foreach (AudioSource s in Registry<AudioSource>.Active())
                 {
-                    if ((Object)s != null && s.isActiveAndEnabled) s.Advance(Time.deltaTime);
+                    if (s != null && s.isActiveAndEnabled) s.Advance(Time.deltaTime);
                 }
             };
         }

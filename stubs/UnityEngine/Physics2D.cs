@@ -118,8 +118,8 @@ namespace UnityEngine
 
         static void Send(string message, Collider2D a, Collider2D b)
         {
-            if ((Object)a != null) a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
-            if ((Object)b != null) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+            if (a != null) a.gameObject.SendMessage(message, b, SendMessageOptions.DontRequireReceiver);
+            if (b != null) b.gameObject.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
