@@ -1,5 +1,4 @@
 using UnityEngine;
-using enums = AudioNumber;
 
 /// <summary>
 /// Plays the opening animation and its sound when message 15001 arrives.
@@ -31,6 +30,6 @@ public class HomeStartAction : CharacterBase
     private void Action()
     {
         GetComponent<Animator>().SetBool("IsOpen", true);
-        SendMsg(new PlayAudioMsg(enums.PlaySoundEffect_002, AudioPlayTag.Once, false, 1f));
+        SendMsg(new PlayAudioMsg(AudioNumber.PlaySoundEffect_002, AudioPlayTag.Once, false, 1f));
     }
 }

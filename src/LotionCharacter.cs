@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using enums = AudioNumber;
 
 /// <summary>
 /// Three lotion sprites cross-fade 1 to 2 to 3 while the player drags, then the last one fades out.
@@ -51,7 +50,7 @@ public class LotionCharacter : TiggerCharacter
         // The first drop starts the sequence; later drops are ignored.
         if (isStart) return;
         //玩家开始操作
-        SendMsg(new PlayAudioMsg(enums.PlaySoundEffect_011, AudioPlayTag.Once, false, 1f));
+        SendMsg(new PlayAudioMsg(AudioNumber.PlaySoundEffect_011, AudioPlayTag.Once, false, 1f));
         isStart = true;
         SendMsg(new MsgBase(15095));
         // Drag input is only enabled once lotion1 has fully faded in.
@@ -138,7 +137,7 @@ public class LotionCharacter : TiggerCharacter
         if (!isPlay)
         {
             isPlay = true;
-            SendMsg(new PlayAudioMsg(enums.PlaySoundEffect_003, AudioPlayTag.Once, false, 1f));
+            SendMsg(new PlayAudioMsg(AudioNumber.PlaySoundEffect_003, AudioPlayTag.Once, false, 1f));
             SendMsg(new MsgBase(18018));
             yield return new WaitForSeconds(2f);
             isPlay = false;
