@@ -62,7 +62,7 @@ public class LevelFrameworkTests
         TestWorld.Boot();
         GlobalData.SetInt("CharacterIndex", 2);
         List<int> sent = new List<int>();
-        MsgListener.Listen(m => sent.Add(m.msgID), (ushort)Msg_Common.Init, (ushort)Msg_Common.Start);
+        MsgListener.Listen(m => sent.Add(m.msgID), 18009, 18010);
         ProbeLevel lv = Level(1, 1, 1, 1, 1);
         lv.OnLvStart.AddListener(() => lv.log.Add("onLvStart"));
 
@@ -71,7 +71,7 @@ public class LevelFrameworkTests
         EngineLoop.Step();
 
         Assert.Equal(new[] { "init2", "onLvStart", "start2" }, lv.log);
-        Assert.Equal(new[] { (int)Msg_Common.Init, (int)Msg_Common.Start }, sent);
+        Assert.Equal(new[] { 18009, 18010 }, sent);
         Assert.Empty(EngineLoop.Errors);
     }
 
